@@ -1,0 +1,21 @@
+using UnityEngine;
+
+namespace UnityEditor.XCodeEditor
+{ 
+	public enum TreeEnum
+	{
+		ABSOLUTE,
+		GROUP,
+		BUILT_PRODUCTS_DIR,
+		DEVELOPER_DIR,
+		SDKROOT,
+		SOURCE_ROOT
+	}
+
+	public enum XCProjectSystemCapabilitiesType
+	{
+		XCProjectSystemCapabilitiesTypeApplePay,
+		XCProjectSystemCapabilitiesTypeApplePush,
+		XCProjectSystemCapabilitiesTypeAppleiCloud,
+	}
+} 

@@ -1,0 +1,14 @@
+/*
+ * Gives the water mesh the level's colour material; colour index 0 loads RenderColor_1.
+ */
+using UnityEngine;
+
+public class WaterColorInit : MonoBehaviour
+{
+    // Use this for initialization
+    void Start()
+    {
+        Material _material = Resources.Load<Material>("Water/RenderColor_" + (LevelData.Instance.waterColorIndex + 1));
+        gameObject.GetComponent<MeshRenderer>().material = _material;
+    }
+}
