@@ -24,7 +24,7 @@ public class AdsManager : MonoBehaviour
     private const int codePara3 = 500000;
     private int isCommented = 0;
     private int gameTimes = 0;
-    public CommentType commentType = CommentType.None;
+    public CommentType commentType = CommentType.none;
     private string redeemFile = string.Empty;
     private int insertGameTimes = 0;
 

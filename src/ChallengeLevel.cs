@@ -1,7 +1,7 @@
 /*
  * Sets up a challenge level when it is created. It finds the LevelManager on the "Scripts" object,
  * switches it to challenge mode with drawing allowed, and applies the selected ink colour and ball
- * skin. Rail levels also run a camera intro; when it finishes, it enables the level's line
+ * skin. Falldown levels also run a camera intro; when it finishes, it enables the level's line
  * physics, the ball and the camera follow. OnDestroy stops that tween and returns the camera to
  * its default position.
  */
@@ -44,7 +44,7 @@ public class ChallengeLevel : MonoBehaviour
             LevelMng.SetBallSkin(ballSprite);
         }
 
-        if(challengeType == ChallengeType.Rail)
+        if(challengeType == ChallengeType.falldown)
         {
             camPos = new Vector3(0, 0,- 20);
             StartCoroutine(FalldownCamAim());

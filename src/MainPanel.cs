@@ -423,8 +423,8 @@ public class MainPanel : BasePanel
         }
         else
         {
-            GameFCD.hintNum = num;
-            PlayerPrefs.SetInt("HINT", num);
+            GameFCD.hintNum += num;
+            PlayerPrefs.SetInt("HINT", GameFCD.hintNum);
             PlayerPrefs.Save();
         }
 

@@ -1,0 +1,232 @@
+// Stand-in for the Unity engine, written for this project since Unity can't run here: 2D physics
+// components as plain data holders. There is no physics engine: a simulated Dynamic Rigidbody2D moves by
+// its velocity and gravity each fixed step; contacts and triggers are delivered by UnityHost.Contact/Trigger.
+using System;
+
+namespace UnityEngine
+{
+    public enum RigidbodyType2D
+    {
+        Dynamic = 0,
+        Kinematic = 1,
+        Static = 2
+    }
+
+    public enum ForceMode2D
+    {
+        Force = 0,
+        Impulse = 1
+    }
+
+    public static class Physics2D
+    {
+        public static Vector2 gravity = new Vector2(0f, -9.81f);
+    }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity;
+        public float angularVelocity;
+        public float gravityScale = 1f;
+        public float mass = 1f;
+        public bool simulated = true;
+        public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
+
+        private Vector2 force;
+        private bool moving;
+        private Vector2 moveTarget;
+
+        public bool isKinematic
+        {
+            get { return bodyType == RigidbodyType2D.Kinematic; }
+            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
+        }
+
+        public Vector2 position
+        {
+            get { return transform.position; }
+            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
+        }
+
+        // Lands on the next fixed step.
+        public void MovePosition(Vector2 target)
+        {
+            moveTarget = target;
+            moving = true;
+        }
+
+        // Force is applied over the next fixed step; Impulse changes the velocity at once.
+        public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
+        {
+            if (mode == ForceMode2D.Impulse)
+            {
+                velocity += f / mass;
+            }
+            else
+            {
+                force += f;
+            }
+        }
+
+        // One fixed step: a pending MovePosition lands (and is the step's whole move); else a Dynamic
+        // body takes velocity += (gravity * gravityScale + force / mass) * dt, then position += velocity * dt.
+        // Kinematic and Static bodies move only by MovePosition; rotation is not simulated.
+        private void FixedUpdate()
+        {
+            if (!simulated)
+            {
+                return;
+            }
+            float dt = Time.fixedDeltaTime;
+            if (moving)
+            {
+                moving = false;
+                force = Vector2.zero;
+                position = moveTarget;
+                return;
+            }
+            if (bodyType != RigidbodyType2D.Dynamic)
+            {
+                force = Vector2.zero;
+                return;
+            }
+            velocity += (Physics2D.gravity * gravityScale + force / mass) * dt;
+            force = Vector2.zero;
+            position += velocity * dt;
+        }
+    }
+
+    public abstract class Collider2D : Behaviour
+    {
+        public bool isTrigger;
+        public Vector2 offset;
+
+        // The Rigidbody2D on this object or the nearest parent.
+        public Rigidbody2D attachedRigidbody
+        {
+            get
+            {
+                for (Transform t = transform; t != null; t = t.parent)
+                {
+                    Rigidbody2D body = UnityHost.OwnComponent<Rigidbody2D>(t.gameObject);
+                    if (body != null)
+                    {
+                        return body;
+                    }
+                }
+                return null;
+            }
+        }
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size = Vector2.one;
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius = 0.5f;
+    }
+
+    public class EdgeCollider2D : Collider2D
+    {
+        public Vector2[] points = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
+    }
+
+    public class PolygonCollider2D : Collider2D
+    {
+        public Vector2[] points = new Vector2[0];
+
+        // One path: path 0 is points.
+        public Vector2[] GetPath(int index)
+        {
+            if (index != 0)
+            {
+                throw new ArgumentOutOfRangeException("index");
+            }
+            return (Vector2[])points.Clone();
+        }
+    }
+
+    // A contact as one side sees it: gameObject, collider and rigidbody are the other side's.
+    public class Collision2D
+    {
+        private readonly GameObject other;
+        private readonly Collider2D otherCollider;
+
+        internal Collision2D(GameObject other, Collider2D otherCollider)
+        {
+            this.other = other;
+            this.otherCollider = otherCollider;
+        }
+
+        public GameObject gameObject
+        {
+            get { return other; }
+        }
+
+        public Transform transform
+        {
+            get { return other.transform; }
+        }
+
+        public Collider2D collider
+        {
+            get { return otherCollider; }
+        }
+
+        public Rigidbody2D rigidbody
+        {
+            get { return otherCollider.attachedRigidbody; }
+        }
+    }
+
+    public static partial class UnityHost
+    {
+        // OnCollisionEnter2D(Collision2D) to a's components (the collision names b, b's Collider2D and
+        // Rigidbody2D), then to b's (naming a). Both objects must carry a Collider2D.
+        public static void Contact(GameObject a, GameObject b)
+        {
+            Collide(a, b, "OnCollisionEnter2D");
+        }
+
+        // OnCollisionStay2D: one fixed step of a lasting contact.
+        public static void ContactStay(GameObject a, GameObject b)
+        {
+            Collide(a, b, "OnCollisionStay2D");
+        }
+
+        public static void ContactExit(GameObject a, GameObject b)
+        {
+            Collide(a, b, "OnCollisionExit2D");
+        }
+
+        // OnTriggerEnter2D(Collider2D) to a's components with b's collider, then to b's with a's.
+        public static void Trigger(GameObject a, GameObject b)
+        {
+            Collider2D ca = ColliderOf(a);
+            Collider2D cb = ColliderOf(b);
+            a.SendMessage("OnTriggerEnter2D", cb, SendMessageOptions.DontRequireReceiver);
+            b.SendMessage("OnTriggerEnter2D", ca, SendMessageOptions.DontRequireReceiver);
+        }
+
+        private static void Collide(GameObject a, GameObject b, string message)
+        {
+            Collider2D ca = ColliderOf(a);
+            Collider2D cb = ColliderOf(b);
+            a.SendMessage(message, new Collision2D(b, cb), SendMessageOptions.DontRequireReceiver);
+            b.SendMessage(message, new Collision2D(a, ca), SendMessageOptions.DontRequireReceiver);
+        }
+
+        private static Collider2D ColliderOf(GameObject go)
+        {
+            Collider2D c = OwnComponent<Collider2D>(go);
+            if (c == null)
+            {
+                throw new ArgumentException("'" + go.name + "' has no Collider2D: a 2D contact needs one on both objects.");
+            }
+            return c;
+        }
+    }
+}

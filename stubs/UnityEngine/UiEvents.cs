@@ -1,0 +1,164 @@
+// Stand-in for the Unity engine, written for this project since Unity can't run here:
+// UnityEngine.Events (UnityAction, UnityEvent), UnityEngine.EventSystems (EventSystem, pointer events),
+// and the namespaces the game imports without using a type from them.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+
+    // Runtime listeners only; they run in the order they were added.
+    [Serializable]
+    public class UnityEvent
+    {
+        private readonly List<UnityAction> calls = new List<UnityAction>();
+
+        public void AddListener(UnityAction call)
+        {
+            calls.Add(call);
+        }
+
+        public void RemoveListener(UnityAction call)
+        {
+            calls.RemoveAll(c => c.Equals(call));
+        }
+
+        public void RemoveAllListeners()
+        {
+            calls.Clear();
+        }
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in calls.ToArray())
+            {
+                call();
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0>
+    {
+        private readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call)
+        {
+            calls.Add(call);
+        }
+
+        public void RemoveListener(UnityAction<T0> call)
+        {
+            calls.RemoveAll(c => c.Equals(call));
+        }
+
+        public void RemoveAllListeners()
+        {
+            calls.Clear();
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in calls.ToArray())
+            {
+                call(arg0);
+            }
+        }
+    }
+}
+
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+    }
+
+    public interface IEventSystemHandler
+    {
+    }
+
+    public interface IPointerDownHandler : IEventSystemHandler
+    {
+        void OnPointerDown(PointerEventData eventData);
+    }
+
+    public interface IPointerUpHandler : IEventSystemHandler
+    {
+        void OnPointerUp(PointerEventData eventData);
+    }
+
+    public interface IPointerClickHandler : IEventSystemHandler
+    {
+        void OnPointerClick(PointerEventData eventData);
+    }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem)
+        {
+        }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public Vector2 position;
+
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        {
+        }
+    }
+
+    // There is no raycast: nothing is drawn, so the pointer is never over a UI object.
+    // Taps on UI are delivered by UnityHost.Click.
+    public class EventSystem : UIBehaviour
+    {
+        private static EventSystem s_current;
+
+        // The scene's EventSystem; when the scene has none, a blank one is made (a placeholder for
+        // the scene content that is not written).
+        public static EventSystem current
+        {
+            get
+            {
+                if (s_current == null)
+                {
+                    s_current = new GameObject("EventSystem").AddComponent<EventSystem>();
+                }
+                return s_current;
+            }
+            set { s_current = value; }
+        }
+
+        private void OnEnable()
+        {
+            s_current = this;
+        }
+
+        public bool IsPointerOverGameObject()
+        {
+            return false;
+        }
+
+        public bool IsPointerOverGameObject(int pointerId)
+        {
+            return false;
+        }
+    }
+}
+
+namespace UnityEngine.Networking
+{
+    internal class NetworkingPlaceholder
+    {
+    }
+}
+
+namespace UnityEngine.SocialPlatforms
+{
+    internal class SocialPlatformsPlaceholder
+    {
+    }
+}
