@@ -1,8 +1,8 @@
 /*
  * Drives the coin shop panel. price and coins are parallel tables read by the button index, so
  * index 2 charges 5 and grants 600 coins, and index 0 is the first-purchase pack. BuyButtonClick
- * sends the price and item name to TJSDKBase.Instance.Pay and, on success, adds that index's coins
- * through CoinData, which stores them and fires the counter animation. ShowPanel keeps a one-shot
+ * sends the price and item name to TJSDKBase.Instance.Pay and, on success, starts PlayEffect, which
+ * adds that index's coins through CoinData (stored, counter animated). ShowPanel keeps a one-shot
  * callback: PlayEffect calls it with true, a failed payment calls it with false, and both clear
  * it.
  */
@@ -48,7 +48,7 @@ public class BuyCoin : MonoBehaviour
         {
             if (success)
             {
-                CoinData.Instance.currentCoinNum += coins[index];
+                StartCoroutine(PlayEffect(index));
             }
             else
             {

@@ -158,6 +158,7 @@ public class ChallengePanel : BasePanel
     {
         GameFCD.PlayNorAudioByName("AudioClip/Button");
         GameFCD.chlgPlayPanel.challengeType = ChallengeType.hithead;
+        GameFCD.chlgPlayPanel.isGoonHithead = false;
 
         int num = 0;
         DOTween.To(() => { return num; },

@@ -304,6 +304,7 @@ public class ChlgPlayPanel : BasePanel
                     DOTween.To(() => j2, x => j2 = x, 1, 0.5f).OnComplete(() =>
                     {
                         LevelMng.LoadChallengeLevel(1, LevelMng.ChallengeCurLevel2 - 1);
+                        HitHeadInit();
                     });
                     GameFCD.ScreenDarken();
                     break;
@@ -835,6 +836,7 @@ public class ChlgPlayPanel : BasePanel
     /// </summary>
     public void HitHeadInit()
     {
+        hitHead = 0;
         perfectTxt.text = string.Empty;
         scoreTxt.text = string.Empty;
         addScoreTxt.text = string.Empty;

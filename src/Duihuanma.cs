@@ -237,7 +237,7 @@ public class Duihuanma : MonoBehaviour
 
     private void ShowExtraAd()
     {
-        if (AdsTimeManager.instance.CdOver(REDEEM_KEY, REDEEM_CD))
+        if (!AdsTimeManager.instance.CdOver(REDEEM_KEY, REDEEM_CD))
         {
             return;
         }

@@ -203,6 +203,10 @@ public class GameAddSet : MonoBehaviour
             }
         });
         TJIap.QueryAll(param); 
+        if (PlayerPrefs.HasKey("VipType"))
+        {
+            CheckVipOver();
+        }
     }
 
     public DateTime OverTime

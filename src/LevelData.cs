@@ -4,10 +4,9 @@
  * or payment) and current is the 0-based level the menus chose. A level's stars are kept under
  * "LevelStar_" + index. The colour, look and pencil in use are kept by index.
  */
-using Five;
 using UnityEngine;
 
-public class LevelData : Singleton<LevelData>
+public class LevelData : Five.Singleton<LevelData>
 {
     public const int LevelCount = 450;
 

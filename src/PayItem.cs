@@ -77,7 +77,7 @@ public class PayItem : MonoBehaviour
             }
             else if (PlayerPrefs.GetInt("VipType") == 7)
             {
-                if (PlayerPrefs.GetString("WeekPack") == "false")
+                if (PlayerPrefs.GetString("WeekPack") != "True")
                 {
                     transform.parent.GetChild(1).GetComponent<PayItem>().usingBanner.SetActive(true);
                 }

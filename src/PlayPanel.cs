@@ -653,7 +653,6 @@ public class PlayPanel : BasePanel
         else
         {
             gameTimes = 1;
-            Init();
             isHasHint = false;
             GameFCD.ScreenDarken();
             int numVar = 0;
@@ -667,6 +666,7 @@ public class PlayPanel : BasePanel
                     StopHintBtnAnim();
                     skipBtn.GetComponent<RectTransform>().anchoredPosition = new Vector2(260, 221);
                     LevelMng.NextLevel();
+                    Init();
                     AdsManager.LevelStart("level" + LevelMng.CurrentLevel);
                     StartCoroutine(CheckChallengeUpdate());
                 });

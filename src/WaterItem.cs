@@ -27,9 +27,9 @@ public class WaterItem : MonoBehaviour
     {
         GetComponent<Rigidbody2D>().gravityScale = gravityScale;
         transform.localScale = new Vector3(tranformScale, tranformScale, 1);
-        // NULL stops the drop. Any other value not listed here keeps the current velocity. For
+        // NONE stops the drop. Any other value not listed here keeps the current velocity. For
         // example, LEFT with speed 3 gives a velocity of (-3, 0).
-        if (waterDirection == Direction.NULL)
+        if (waterDirection == Direction.NONE)
         {
             GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
         } else if (waterDirection == Direction.UP)

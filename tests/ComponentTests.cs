@@ -29,7 +29,7 @@ public class ComponentTests
     [Fact]
     public void C1_SpriteSequences()
     {
-        UnityHost.Reset();
+        Fx.Reset();
         Sprite[] sprites = Sprites(3);
         StarAnim star = Make<StarAnim>("Star", a =>
         {
@@ -87,7 +87,7 @@ public class ComponentTests
     [Fact]
     public void C1_Tweens()
     {
-        UnityHost.Reset();
+        Fx.Reset();
         Rotate rotate = Make<Rotate>("Rotate", a => a.speed = 2);
         UnityHost.Step(0.1f);
         Assert.Equal(-10f, rotate.transform.localEulerAngles.z, 3);
@@ -145,7 +145,7 @@ public class ComponentTests
     [Fact]
     public void C1_TimersAndBodies()
     {
-        UnityHost.Reset();
+        Fx.Reset();
         ParticleTimer timer = Make<ParticleTimer>("Particle", a => a.duration = 0.5f);
         UnityHost.Step(0.4f);
         Assert.True(timer != null);
@@ -184,7 +184,7 @@ public class ComponentTests
     [Fact]
     public void C2_OutlineAndCameraFit()
     {
-        UnityHost.Reset();
+        Fx.Reset();
         GameObject box = new GameObject("Box");
         box.transform.position = new Vector3(1, 1, 0);
         box.transform.localScale = new Vector3(1.5f, 1, 1);
@@ -222,7 +222,7 @@ public class ComponentTests
     [Fact]
     public void C3_Helpers()
     {
-        UnityHost.Reset();
+        Fx.Reset();
         Vector2f p = new Vector2f(0, 0), q = new Vector2f(1, 0), r = new Vector2f(0, 1);
         List<Pair2f> loop = Pair2f.GetList(new List<Vector2f> { p, q, r });
         Assert.Equal(3, loop.Count);

@@ -8,9 +8,20 @@ static class Fx
     // The main scene as the start loads it, after its first frames.
     public static void StartGame()
     {
-        UnityHost.Reset();
+        Reset();
         StartScene.Load();
         UnityHost.Step(0.1f);
+    }
+
+    // A new empty world, with the SDK stand-ins' answers back at their defaults.
+    public static void Reset()
+    {
+        UnityHost.Reset();
+        VELMENEX.DevKit.TJCfg.adOpen = false;
+        VELMENEX.DevKit.TJAds.freeAd = false;
+        VELMENEX.DevKit.TJIap.Last = null;
+        VELMENEX.DevKit.TJGsa.Events.Clear();
+        VELMENEX.DevKit.TJSDKBase.Toasts.Clear();
     }
 
     public static void NoErrors()

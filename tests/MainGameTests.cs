@@ -52,6 +52,7 @@ public class MainGameTests
     public void A1_Start()
     {
         Fx.StartGame();
+        UnityHost.Step(1.2f);
         PlayerPrefs.SetInt("currentCoinNum", 250);
         PlayerPrefs.SetInt("HINT", 2);
         SceneManager.LoadScene("Start");
@@ -249,8 +250,8 @@ public class MainGameTests
         TJCfg.adOpen = true;
         try
         {
-            Fx.StartGame();
             TJGsa.Events.Clear();
+            Fx.StartGame();
             UnityHost.Step(5f);
             Assert.Contains("TJAds.ShowBanner: no ad", UnityHost.Log);
             int shown = UnityHost.Log.FindAll(l => l == "TJAds.ShowNormal: no ad").Count;

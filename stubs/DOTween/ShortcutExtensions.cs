@@ -104,7 +104,8 @@ namespace DG.Tweening
         }
 
         // Shakes the scale around its start value: vibrato shakes a second, fading out when asked,
-        // ending on the start value. Each shake leans a little on one axis by randomness (degrees).
+        // ending on the start value; randomness (0..180) tilts each shake's axes apart by a fixed
+        // pseudo-random amount, so the game's Random sequence is left alone.
         public static Tweener DOShakeScale(this Transform target, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool fadeOut = true)
         {
             return DOTween.Create(target, duration, () =>

@@ -185,7 +185,7 @@ namespace UnityEngine
     public static partial class UnityHost
     {
         // OnCollisionEnter2D(Collision2D) to a's components (the collision names b, b's Collider2D and
-        // Rigidbody2D), then to b's (naming a). Both objects must carry a Collider2D.
+        // Rigidbody2D), then to b's (naming a).
         public static void Contact(GameObject a, GameObject b)
         {
             Collide(a, b, "OnCollisionEnter2D");
@@ -219,12 +219,13 @@ namespace UnityEngine
             b.SendMessage(message, new Collision2D(a, ca), SendMessageOptions.DontRequireReceiver);
         }
 
+        // An object without a Collider2D (scene content not written) gets a blank BoxCollider2D first.
         private static Collider2D ColliderOf(GameObject go)
         {
             Collider2D c = OwnComponent<Collider2D>(go);
             if (c == null)
             {
-                throw new ArgumentException("'" + go.name + "' has no Collider2D: a 2D contact needs one on both objects.");
+                c = go.AddComponent<BoxCollider2D>();
             }
             return c;
         }

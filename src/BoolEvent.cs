@@ -1,0 +1,9 @@
+/*
+ * A serializable event with a bool argument (ApkDownload's download-finished event).
+ */
+using UnityEngine.Events;
+
+[System.Serializable]
+public class BoolEvent : UnityEvent<bool>
+{
+}
