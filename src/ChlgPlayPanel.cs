@@ -836,7 +836,6 @@ public class ChlgPlayPanel : BasePanel
     /// </summary>
     public void HitHeadInit()
     {
-        hitHead = 0;
         perfectTxt.text = string.Empty;
         scoreTxt.text = string.Empty;
         addScoreTxt.text = string.Empty;

@@ -120,6 +120,8 @@ public class ChallengeTests
         ChallengeHitHead hh = prefab.AddComponent<ChallengeHitHead>();
         Fx.Set(hh, "spawner", spawner);
         Fx.Set(hh, "blockSpawner", blocks);
+        hh.normalSkin = Resources.Load<Sprite>("Skins/normal");
+        hh.fireSkin = Resources.Load<Sprite>("Skins/fire");
         hh.ball.gameObject.AddComponent<HitHeadBall>();
         hh.ball.gameObject.AddComponent<CircleCollider2D>().radius = 0.25f;
         hh.ball.GetComponent<Rigidbody2D>().isKinematic = true;
@@ -129,6 +131,9 @@ public class ChallengeTests
 
     static ChallengeHitHead StartHithead()
     {
+        // UnityHost.Reset destroys without messages: drop what an earlier test's round left on the static dispatcher.
+        ((System.Collections.IDictionary)typeof(GameEventDispatcher).GetField("listeners", System.Reflection.BindingFlags.NonPublic
+            | System.Reflection.BindingFlags.Instance).GetValue(ChallengeHitHead.EventDispatcher)).Clear();
         ChallengePanel panel = OpenPanel(2);
         Hithead();
         UnityHost.Click(panel.hitheadBtn);
@@ -163,13 +168,13 @@ public class ChallengeTests
         Fx.NoErrors();
     }
 
-    // Passes the current falldown level through the play panel's luck wheel (built on first use).
+    // Passes the current falldown level; the play panel's luck wheel (eight items) is built on first use.
     static void PassFalldown(ChallengeLevel level)
     {
         GameObject luck = Chlg.transform.Find("LuckPanel").gameObject;
-        if (luck.GetComponent<LuckPanel>() == null)
+        LuckPanel wheel = luck.GetComponent<LuckPanel>();
+        if (wheel.Items == null)
         {
-            LuckPanel wheel = luck.AddComponent<LuckPanel>();
             wheel.Items = new RectTransform[8];
             for (int i = 0; i < 8; i++)
             {
@@ -233,7 +238,7 @@ public class ChallengeTests
         PassFalldown(Gf.LevelMng.currentLevelObj.GetComponent<ChallengeLevel>());
         Assert.Same(panel, Gf.UIMng.panelStack.Peek());
         Assert.Equal(6, Gf.LevelMng.ChallengeCurLevel1);
-        Assert.True(UnityHost.Errors.Count == 0, string.Join("\n", UnityHost.Errors));
+        Fx.NoErrors();
     }
 
     [Fact]
@@ -270,6 +275,43 @@ public class ChallengeTests
         Assert.Equal("4", Chlg.scoreTxt.text);
         UnityHost.Contact(hh.ball.gameObject, hh.transform.Find("RedBox").gameObject);
         Assert.Equal(4, PlayerPrefs.GetInt("HitHeadScore"));
+        Fx.NoErrors();
+    }
+
+    // Scoring by part with the perfect streak and fire skin; a retry, and a round after a revive left through the
+    // pause panel, start afresh (score, hits and so the time bar).
+    [Fact]
+    public void Hithead_PerfectStreakAndNewRounds()
+    {
+        ChallengeHitHead hh = StartHithead();
+        SpriteRenderer skin = hh.ball.GetComponent<SpriteRenderer>();
+        foreach (int total in new[] { 3, 9, 18 })
+        {
+            Hit(hh, Part.Pole);
+            Assert.Equal("" + total, Chlg.scoreTxt.text);
+        }
+        Assert.Equal("完美 + 3", Chlg.perfectTxt.text);
+        Assert.Same(hh.fireSkin, skin.sprite);
+        Hit(hh, Part.Body);
+        Assert.Equal("19", Chlg.scoreTxt.text);
+        Assert.Equal("", Chlg.perfectTxt.text);
+        Assert.Same(hh.normalSkin, skin.sprite);
+        UnityHost.Contact(hh.ball.gameObject, hh.transform.Find("RedBox").gameObject);
+        UnityHost.Step(4.6f);
+        Tap("GOPanel/Bottom/NoBtn");
+        hh = ChallengeHitHead.Instance;
+        Hit(hh, Part.Body);
+        Assert.Equal("1", Chlg.scoreTxt.text);
+        Assert.Equal(10f, Chlg.challengeTimeProgress.totalTime);
+        UnityHost.Contact(hh.ball.gameObject, hh.transform.Find("RedBox").gameObject);
+        Tap("GOPanel/Bottom/YesBtn");
+        Tap("Top/PauseBtn");
+        Tap("PausePanel/Panel/LevelsBtn");
+        UnityHost.Step(1.2f);
+        UnityHost.Click(Gf.challengePanel.hitheadBtn);
+        UnityHost.Step(1.2f);
+        Hit(ChallengeHitHead.Instance, Part.Body);
+        Assert.Equal("1", Chlg.scoreTxt.text);
         Fx.NoErrors();
     }
 

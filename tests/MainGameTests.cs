@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -29,10 +28,23 @@ public class MainGameTests
         return panel.transform.Find(path).gameObject.activeSelf;
     }
 
+    // The start as Fx.StartGame does it, with the five buttons the challenge panel's prefab holds (its Awake reads them).
+    static void Start(bool ads = false)
+    {
+        Fx.Reset();
+        TJCfg.adOpen = ads;
+        for (int i = 0; i < 5; i++)
+        {
+            Resources.Load<GameObject>("UI/Panel/ChallengePanel").transform.Find("Rect/Content/ThemeRect/ChallengeBtns/B" + i);
+        }
+        StartScene.Load();
+        UnityHost.Step(0.1f);
+    }
+
     // The main menu to stay on: the start goes on to the level at once; back home as ChallengePanel's back button does.
     static MainPanel Home()
     {
-        Fx.StartGame();
+        Start();
         UnityHost.Step(1.2f);
         Gf.ScreenDarken(UIPanelType.MainPanel, true);
         UnityHost.Step(1.2f);
@@ -51,7 +63,7 @@ public class MainGameTests
     [Fact]
     public void A1_Start()
     {
-        Fx.StartGame();
+        Start();
         UnityHost.Step(1.2f);
         PlayerPrefs.SetInt("currentCoinNum", 250);
         PlayerPrefs.SetInt("HINT", 2);
@@ -76,7 +88,7 @@ public class MainGameTests
     [Fact]
     public void A2_Sound()
     {
-        Fx.StartGame();
+        Start();
         MainPanel main = Gf.mainPanel;
         Tap(main, "Top/SettingBtn");
         Assert.True(On(main, "SettingPanel"));
@@ -172,8 +184,8 @@ public class MainGameTests
         Assert.True(main.isTimer && main.targetCoinDateTime > DateTime.Now.AddMinutes(7));
         Tap(gift.transform, "Panel1/CloseBtn");
         Assert.False(gift.activeSelf);
-        main.gameObject.SetActive(false);
-        main.gameObject.SetActive(true);
+        Gf.UIMng.PushPanel(UIPanelType.ShopPanel);
+        Gf.UIMng.PopPanel();
         Assert.StartsWith("07:", Txt(main, "Top/GiftBtn/timer"));
         Fx.NoErrors();
     }
@@ -181,7 +193,7 @@ public class MainGameTests
     [Fact]
     public void A5_Shop()
     {
-        Fx.StartGame();
+        Start();
         UnityHost.Step(1.2f);
         GameObject level = Gf.LevelMng.currentLevelObj;
         Tap(Gf.playPanel, "Top/SkinBtn");
@@ -208,7 +220,7 @@ public class MainGameTests
     [Fact]
     public void A9_Pause()
     {
-        Fx.StartGame();
+        Start();
         UnityHost.Step(1.2f);
         PlayPanel play = Gf.playPanel;
         Tap(play, "Top/PauseBtn");
@@ -247,51 +259,44 @@ public class MainGameTests
     [Fact]
     public void A19_Ads()
     {
-        TJCfg.adOpen = true;
-        try
-        {
-            TJGsa.Events.Clear();
-            Fx.StartGame();
-            UnityHost.Step(5f);
-            Assert.Contains("TJAds.ShowBanner: no ad", UnityHost.Log);
-            int shown = UnityHost.Log.FindAll(l => l == "TJAds.ShowNormal: no ad").Count;
-            Gf.adsMng.ShowInsert();
-            Gf.adsMng.ShowInsert();
-            Assert.Equal(shown + 1, UnityHost.Log.FindAll(l => l == "TJAds.ShowNormal: no ad").Count);
-            bool? reward = null;
-            Gf.adsMng.ShowIncent(r => reward = r);
-            Assert.False(reward);
-            int coins = Gf.coinNum;
-            Gf.playPanel.EnableCommentPanel();
-            Tap(Gf.playPanel, "CommentPanel/Panel/CommentBtn");
-            Assert.Equal(coins + 500, Gf.coinNum);
-            Assert.Equal(1, PlayerPrefs.GetInt("Comment"));
-            Assert.False(On(Gf.playPanel, "CommentPanel"));
-            Assert.Contains("LevelStart level1", TJGsa.Events);
-            AdsManager.Event("pay", "item", "coin");
-            Assert.Contains("Event pay item=coin", TJGsa.Events);
-            UnityHost.KeyDown(KeyCode.Escape);
-            UnityHost.Frame();
-            Assert.Contains("TJSDKBase.QuitGame", UnityHost.Log);
-            Gf.DoubleRewardTimeCtrl();
-            UnityHost.Frame();
-            Assert.True(Gf.passPanel.isRewardDouble);
-            typeof(GameFacade).GetField("EndDoubleRewardTime", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Gf, DateTime.Now);
-            UnityHost.Frame();
-            Assert.False(Gf.passPanel.isRewardDouble);
-            Fx.NoErrors();
-        }
-        finally
-        {
-            TJCfg.adOpen = false;
-        }
+        Start(true);
+        UnityHost.Step(5f);
+        Assert.Contains("TJAds.ShowBanner: no ad", UnityHost.Log);
+        Transform icon = Gf.adsMng.hutuiImg.transform.parent;
+        Assert.Equal(icon.parent.childCount - 1, icon.GetSiblingIndex());
+        int shown = UnityHost.Log.FindAll(l => l == "TJAds.ShowNormal: no ad").Count;
+        Gf.adsMng.ShowInsert();
+        Gf.adsMng.ShowInsert();
+        Assert.Equal(shown + 1, UnityHost.Log.FindAll(l => l == "TJAds.ShowNormal: no ad").Count);
+        bool? reward = null;
+        Gf.adsMng.ShowIncent(r => reward = r);
+        Assert.False(reward);
+        int coins = Gf.coinNum;
+        Gf.playPanel.EnableCommentPanel();
+        Tap(Gf.playPanel, "CommentPanel/Panel/CommentBtn");
+        Assert.Equal(coins + 500, Gf.coinNum);
+        Assert.Equal(1, PlayerPrefs.GetInt("Comment"));
+        Assert.False(On(Gf.playPanel, "CommentPanel"));
+        Assert.Contains("LevelStart level1", TJGsa.Events);
+        AdsManager.Event("pay", "item", "coin");
+        Assert.Contains("Event pay item=coin", TJGsa.Events);
+        UnityHost.KeyDown(KeyCode.Escape);
+        UnityHost.Frame();
+        Assert.Contains("TJSDKBase.QuitGame", UnityHost.Log);
+        Gf.DoubleRewardTimeCtrl();
+        UnityHost.Frame();
+        Assert.True(Gf.passPanel.isRewardDouble);
+        Fx.Set(Gf, "EndDoubleRewardTime", DateTime.Now);
+        UnityHost.Frame();
+        Assert.False(Gf.passPanel.isRewardDouble);
+        Fx.NoErrors();
     }
 
     // With ads off nothing is shown and a rewarded ad never answers.
     [Fact]
     public void AdsOff()
     {
-        Fx.StartGame();
+        Start();
         UnityHost.Step(5.5f);
         Gf.adsMng.ShowInsert();
         Gf.adsMng.ShowInsert();

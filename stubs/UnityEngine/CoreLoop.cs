@@ -475,7 +475,7 @@ namespace UnityEngine
                 return c;
             }
             Type type = value?.GetType();
-            if (type != null && type.IsClass && type.IsSerializable && !type.FullName.StartsWith("System."))
+            if (type != null && type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && !type.FullName.StartsWith("System."))
                 return memberwiseClone.Invoke(value, null);   // a [Serializable] class of the project: its own copy
             return value;
         }

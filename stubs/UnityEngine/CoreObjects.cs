@@ -150,6 +150,16 @@ namespace UnityEngine
             }
         }
         internal bool IsAsset { get { return m_Transform.root.gameObject.asset; } }
+
+        // Active as GetComponentInChildren/InParent see it: a prefab asset's objects count by their own active flags.
+        bool ActiveChain
+        {
+            get
+            {
+                Transform p = m_Transform.parent;
+                return m_Active && !destroyed && (p == null || p.gameObject.ActiveChain);
+            }
+        }
         public GameObject gameObject { get { return this; } }
 
         public SceneManagement.Scene scene
@@ -245,7 +255,7 @@ namespace UnityEngine
 
         bool Collect(Type type, bool includeInactive, List<Component> list, bool firstOnly)
         {
-            if (!includeInactive && !activeInHierarchy) return false;
+            if (!includeInactive && !ActiveChain) return false;
             foreach (Component c in components)
             {
                 if (!type.IsInstanceOfType(c) || c.destroyed) continue;
@@ -262,7 +272,7 @@ namespace UnityEngine
         {
             for (Transform t = m_Transform; t != null; t = t.parent)
             {
-                if (!t.gameObject.activeInHierarchy) continue;
+                if (!t.gameObject.ActiveChain) continue;
                 Component c = t.gameObject.Find(type);
                 if (c != null) return c;
             }
@@ -273,7 +283,7 @@ namespace UnityEngine
         {
             List<Component> list = new List<Component>();
             for (Transform t = m_Transform; t != null; t = t.parent)
-                if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents(typeof(T)));
+                if (includeInactive || t.gameObject.ActiveChain) list.AddRange(t.gameObject.GetComponents(typeof(T)));
             return ToArray<T>(list.ToArray());
         }
 
@@ -527,8 +537,15 @@ namespace UnityEngine
 
         List<Transform> Siblings { get { return m_Parent != null ? m_Parent.children : null; } }
 
+        /// <summary>On a blank placeholder, a missing child index is made of blank children too (DESIGN.md rule 1).</summary>
         public Transform GetChild(int index)
         {
+            while (gameObject.blank && index >= children.Count)
+            {
+                GameObject go = new GameObject(children.Count.ToString());
+                go.blank = true;
+                go.transform.Attach(this, -1);
+            }
             if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
             return children[index];
         }
