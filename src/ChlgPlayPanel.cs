@@ -836,6 +836,7 @@ public class ChlgPlayPanel : BasePanel
     /// </summary>
     public void HitHeadInit()
     {
+        hitHead = 0;
         perfectTxt.text = string.Empty;
         scoreTxt.text = string.Empty;
         addScoreTxt.text = string.Empty;

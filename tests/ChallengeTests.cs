@@ -39,13 +39,8 @@ public class ChallengeTests
     // (the buttons locked as the prefab has them) and the play panel's parts hidden as its prefab has them.
     static ChallengePanel OpenPanel(int open, int best = 0)
     {
-        UnityHost.Reset();
-        for (int i = 0; i < 5; i++)
-        {
-            Resources.Load<GameObject>("UI/Panel/ChallengePanel").transform.Find("Rect/Content/ThemeRect/ChallengeBtns/B" + i);
-        }
-        StartScene.Load();
-        UnityHost.Step(1.3f);
+        Fx.StartGame();
+        UnityHost.Step(1.2f);
         Gf.ScreenDarken(UIPanelType.MainPanel, true);
         UnityHost.Step(1.2f);
         PlayerPrefs.SetInt("HitHeadScore", best);
@@ -56,7 +51,6 @@ public class ChallengeTests
         {
             Chlg.transform.Find(hidden).gameObject.SetActive(false);
         }
-        Chlg.coinTxt.transform.Find("Icon");
         Add(Resources.Load<GameObject>("UI/Effect/coinAnim").transform, "Num", typeof(Text));
         UnityHost.Click(Gf.mainPanel.transform.Find("ChallengeBtn").gameObject);
         UnityHost.Step(1.2f);
@@ -278,8 +272,8 @@ public class ChallengeTests
         Fx.NoErrors();
     }
 
-    // Scoring by part with the perfect streak and fire skin; a retry, and a round after a revive left through the
-    // pause panel, start afresh (score, hits and so the time bar).
+    // Scoring by part with the perfect streak and fire skin; a retry, a round after a revive left through the pause
+    // panel and a replay from the pause panel start afresh (score, hits and so the time bar).
     [Fact]
     public void Hithead_PerfectStreakAndNewRounds()
     {
@@ -312,6 +306,10 @@ public class ChallengeTests
         UnityHost.Step(1.2f);
         Hit(ChallengeHitHead.Instance, Part.Body);
         Assert.Equal("1", Chlg.scoreTxt.text);
+        Tap("Top/PauseBtn");
+        Tap("PausePanel/Panel/ReplayBtn");
+        UnityHost.Step(1f);
+        Assert.Equal("", Chlg.scoreTxt.text);
         Fx.NoErrors();
     }
 

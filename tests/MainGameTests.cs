@@ -28,15 +28,11 @@ public class MainGameTests
         return panel.transform.Find(path).gameObject.activeSelf;
     }
 
-    // The start as Fx.StartGame does it, with the five buttons the challenge panel's prefab holds (its Awake reads them).
+    // The start as Fx.StartGame does it, with ads on or off.
     static void Start(bool ads = false)
     {
         Fx.Reset();
         TJCfg.adOpen = ads;
-        for (int i = 0; i < 5; i++)
-        {
-            Resources.Load<GameObject>("UI/Panel/ChallengePanel").transform.Find("Rect/Content/ThemeRect/ChallengeBtns/B" + i);
-        }
         StartScene.Load();
         UnityHost.Step(0.1f);
     }
