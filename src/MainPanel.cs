@@ -100,6 +100,7 @@ public class MainPanel : BasePanel
     private Button redeemSureBtn;
     private void Awake()
     {
+        isOpenChallenge = PlayerPrefs.GetInt("IsOpenChallenge");
         settingPanel = transform.Find("SettingPanel").transform;
         redeemPanel = transform.Find("RedeemPanel").transform;
         redeemWindow = transform.Find("RedeemPanel/Panel1").transform;

@@ -39,12 +39,13 @@ public class ChallengeTests
     // (the buttons locked as the prefab has them) and the play panel's parts hidden as its prefab has them.
     static ChallengePanel OpenPanel(int open, int best = 0)
     {
-        Fx.StartGame();
-        UnityHost.Step(1.2f);
+        Fx.Reset();
+        PlayerPrefs.SetInt("IsOpenChallenge", open);
+        StartScene.Load();
+        UnityHost.Step(1.3f);
         Gf.ScreenDarken(UIPanelType.MainPanel, true);
         UnityHost.Step(1.2f);
         PlayerPrefs.SetInt("HitHeadScore", best);
-        Gf.mainPanel.isOpenChallenge = open;
         Gf.challengePanel.falldownBtn.interactable = false;
         Gf.challengePanel.hitheadBtn.interactable = false;
         foreach (string hidden in new[] { "PausePanel", "GOPanel", "LuckPanel" })
