@@ -37,6 +37,8 @@ public static class StartScene
         AudioManager audioManager = scripts.AddComponent<AudioManager>();
         audioManager.bgAudio = scripts.AddComponent<AudioSource>();
         audioManager.bgAudio.loop = true;
+        audioManager.bgAudio.clip = Resources.Load<AudioClip>(AudioManager.clip_bgm);
+        audioManager.bgAudio.Play(); // the scene's music source plays on awake
         audioManager.normalAudio = scripts.AddComponent<AudioSource>();
         audioManager.otherAudio = scripts.AddComponent<AudioSource>();
         scripts.AddComponent<LevelManager>();
