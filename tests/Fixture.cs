@@ -17,6 +17,7 @@ static class Fx
     public static void Reset()
     {
         UnityHost.Reset();
+        Random.InitState(1);
         VELMENEX.DevKit.TJCfg.adOpen = false;
         VELMENEX.DevKit.TJAds.freeAd = false;
         VELMENEX.DevKit.TJIap.Last = null;

@@ -332,6 +332,7 @@ public class LevelTests
             luck.Items[i] = (RectTransform)Child(wheel, "Item" + i).transform;
         }
         Gf.coinNum = 100;
+        Gf.SaveCoinData();
         wheel.SetActive(true);
         UnityHost.Step(14f);
         int paid = Gf.coinNum - 100;
