@@ -168,7 +168,7 @@ public class ChallengeTests
     {
         GameObject luck = Chlg.transform.Find("LuckPanel").gameObject;
         LuckPanel wheel = luck.GetComponent<LuckPanel>();
-        if (wheel.Items == null)
+        if (wheel.Items.Length == 0)
         {
             wheel.Items = new RectTransform[8];
             for (int i = 0; i < 8; i++)

@@ -27,7 +27,7 @@ static class Fx
 
     public static void NoErrors()
     {
-        Assert.Empty(UnityHost.Errors);
+        Assert.True(UnityHost.Errors.Count == 0, string.Join("\n", UnityHost.Errors));
     }
 
     public static GameObject Find(string name)

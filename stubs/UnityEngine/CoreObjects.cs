@@ -202,6 +202,7 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.gameObject = this;
             components.Add(c);
+            UnityHost.EmptySerializedCollections(c);
             if (blank) UnityHost.FillBlankFields(c);
             UnityHost.RefreshComponent(c);
             return c;
