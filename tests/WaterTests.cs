@@ -8,15 +8,11 @@ using Xunit;
 
 public class WaterTests
 {
-    // A world holding the water game's DontDestroyOnLoad GameAddSet, ads off, no toasts yet, and
+    // A world holding the water game's DontDestroyOnLoad GameAddSet (ads off, no toasts yet), and
     // the water scenes registered (each an empty scene here).
     static void World()
     {
         Fx.Reset();
-        TJCfg.adOpen = false;
-        TJAds.freeAd = false;
-        TJSDKBase.Toasts.Clear();
-        TJGsa.Events.Clear();
         CoinData.CoinChangeEvent = null;
         CoinData.HintChangeEvent = null;
         new GameObject("GameAddSet").AddComponent<GameAddSet>();

@@ -24,21 +24,16 @@ namespace DG.Tweening
     public enum Ease
     {
         Linear,
-        InSine,
-        OutSine,
         InOutSine,
         InQuad,
         OutQuad,
-        InOutQuad,
         InCubic,
         OutCubic,
         InOutCubic,
         InBack,
         OutBack,
         InOutBack,
-        InBounce,
-        OutBounce,
-        InOutBounce
+        OutBounce
     }
 
     public static class DOTween
@@ -149,12 +144,9 @@ namespace DG.Tweening
             const float c3 = c1 + 1f;
             switch (ease)
             {
-                case Ease.InSine: return 1f - MathF.Cos(t * MathF.PI / 2f);
-                case Ease.OutSine: return MathF.Sin(t * MathF.PI / 2f);
                 case Ease.InOutSine: return -(MathF.Cos(MathF.PI * t) - 1f) / 2f;
                 case Ease.InQuad: return t * t;
                 case Ease.OutQuad: return 1f - (1f - t) * (1f - t);
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - Pow(-2f * t + 2f, 2) / 2f;
                 case Ease.InCubic: return t * t * t;
                 case Ease.OutCubic: return 1f - Pow(1f - t, 3);
                 case Ease.InOutCubic: return t < 0.5f ? 4f * t * t * t : 1f - Pow(-2f * t + 2f, 3) / 2f;
@@ -164,10 +156,7 @@ namespace DG.Tweening
                     return t < 0.5f
                         ? Pow(2f * t, 2) * ((c2 + 1f) * 2f * t - c2) / 2f
                         : (Pow(2f * t - 2f, 2) * ((c2 + 1f) * (2f * t - 2f) + c2) + 2f) / 2f;
-                case Ease.InBounce: return 1f - OutBounce(1f - t);
                 case Ease.OutBounce: return OutBounce(t);
-                case Ease.InOutBounce:
-                    return t < 0.5f ? (1f - OutBounce(1f - 2f * t)) / 2f : (1f + OutBounce(2f * t - 1f)) / 2f;
                 default: return t;
             }
         }

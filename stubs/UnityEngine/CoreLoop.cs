@@ -11,20 +11,18 @@ namespace UnityEngine
 {
     /// <summary>
     /// Runs the player loop for the start and the tests. One Frame(): time advances, pending Starts, fixed steps
-    /// (FixedUpdate), pending Starts, Update, coroutines and Invokes, LateUpdate, WaitForEndOfFrame, destroys,
+    /// (FixedUpdate), pending Starts, Update, coroutines, LateUpdate, WaitForEndOfFrame, destroys,
     /// pending scene load, then Input's Down/Up flags clear.
     /// </summary>
     public static partial class UnityHost
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
-        internal static readonly List<string> sceneOrder = new List<string>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static string pendingScene;
         static bool building;
         static readonly List<Component> pendingStarts = new List<Component>();
         static readonly List<KeyValuePair<Object, double>> pendingDestroys = new List<KeyValuePair<Object, double>>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
-        internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static string dataPath;
 
         public static List<string> Log { get; } = new List<string>();
@@ -55,14 +53,12 @@ namespace UnityEngine
             }
             objects.Clear();
             scenes.Clear();
-            sceneOrder.Clear();
             SceneManagement.SceneManager.activeName = "";
             pendingScene = null;
             building = false;
             pendingStarts.Clear();
             pendingDestroys.Clear();
             routines.Clear();
-            invokes.Clear();
             Time.Reset();
             Input.Reset();
             PlayerPrefs.DeleteAll();
@@ -76,7 +72,6 @@ namespace UnityEngine
         public static void RegisterScene(string name, Action build)
         {
             scenes[name] = build;
-            if (!sceneOrder.Contains(name)) sceneOrder.Add(name);
         }
 
         /// <summary>Frames of FrameTime until seconds have passed (at least one).</summary>
@@ -103,7 +98,6 @@ namespace UnityEngine
                 RunStarts();
                 Broadcast("Update");
                 RunRoutines(false);
-                RunInvokes();
                 Broadcast("LateUpdate");
                 RunRoutines(true);
                 RunDestroys();
@@ -120,17 +114,6 @@ namespace UnityEngine
         public static void MouseMove(Vector3 screenPos) { Input.Move(screenPos); }
         public static void MouseUp(Vector3 screenPos) { Input.Release(screenPos); }
         public static void KeyDown(KeyCode key) { Input.keysDown.Add(key); }
-
-        /// <summary>
-        /// Sends message (with arg, if the method takes one) to every enabled component of go, if go is active in
-        /// the hierarchy. For the engine's own parts (e.g. contacts); GameObject.SendMessage is Unity's form.
-        /// </summary>
-        public static void Send(GameObject go, string message, object arg)
-        {
-            if (go == null || !go.activeInHierarchy) return;
-            foreach (Component c in go.components.ToArray())
-                if (!c.destroyed && (!(c is Behaviour b) || b.enabled)) Call(c, message, arg);
-        }
 
         internal static void AddLog(string line, bool error)
         {
@@ -264,7 +247,7 @@ namespace UnityEngine
                     SendDisable(go);
                     SendDestroy(go);
                 }
-                go.transform.Attach(null, -1);
+                go.transform.Attach(null);
                 MarkDestroyed(go);
             }
             else if (obj is Component c)
@@ -319,7 +302,6 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 StopRoutines(mb, r => true);
-                invokes.RemoveAll(i => i.owner == mb);
             }
         }
 
@@ -332,7 +314,6 @@ namespace UnityEngine
             foreach (GameObject root in objects.ToArray())
                 if (!root.destroyed && root.transform.parent == null && !root.asset && !root.dontDestroy) DestroyNow(root, true);
             SceneManagement.SceneManager.activeName = name;
-            Time.m_LevelLoad = Time.m_Time;
             if (!scenes.TryGetValue(name, out Action build))
             {
                 Debug.LogWarning("Scene '" + name + "' is not registered: an empty scene is loaded.");
@@ -360,7 +341,7 @@ namespace UnityEngine
 
         static readonly Dictionary<Type, FieldInfo[]> copyFields = new Dictionary<Type, FieldInfo[]>();
 
-        internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Transform parent)
         {
             if (ReferenceEquals(original, null)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -380,13 +361,8 @@ namespace UnityEngine
             foreach (KeyValuePair<Object, Object> p in map)
                 if (p.Key is Component && !(p.Key is Transform)) CopyFields(p.Key, p.Value, map);
             Transform t = copy.transform;
-            t.Attach(parent, -1);
-            if (position.HasValue)
-            {
-                t.position = position.Value;
-                t.rotation = rotation.Value;
-            }
-            else if (parent == null || worldSpace)
+            t.Attach(parent);
+            if (parent == null)
             {
                 t.position = world;
                 t.rotation = worldRot;
@@ -422,7 +398,7 @@ namespace UnityEngine
                 map[c] = cc;
             }
             foreach (Transform child in src.transform.children)
-                if (!child.destroyed) CopyTree(child.gameObject, map).transform.Attach(to, -1);
+                if (!child.destroyed) CopyTree(child.gameObject, map).transform.Attach(to);
             return go;
         }
 
@@ -526,7 +502,7 @@ namespace UnityEngine
                 }
         }
 
-        // ---- coroutines and Invoke ----
+        // ---- coroutines ----
 
         internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
@@ -536,7 +512,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            Coroutine co = new Coroutine { owner = owner, methodName = methodName };
             co.stack.Push(routine);
             routines.Add(co);
             Advance(co);
@@ -614,30 +590,6 @@ namespace UnityEngine
             }
             routines.RemoveAll(r => r.done);
         }
-
-        internal sealed class InvokeEntry
-        {
-            internal MonoBehaviour owner;
-            internal string method;
-            internal double at;
-            internal float repeat;
-        }
-
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-        {
-            invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.m_Time + time, repeat = repeat });
-        }
-
-        static void RunInvokes()
-        {
-            foreach (InvokeEntry e in invokes.ToArray())
-            {
-                if (e.at > Time.m_Time + 1e-6 || !invokes.Contains(e)) continue;
-                if (e.repeat > 0) e.at += e.repeat;
-                else invokes.Remove(e);
-                if (e.owner != null && e.owner.gameObject.activeInHierarchy) Call(e.owner, e.method, null);
-            }
-        }
     }
 
     public class YieldInstruction { }
@@ -645,7 +597,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
         internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
@@ -664,8 +615,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -695,45 +644,24 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return m_Predicate(); } }
-    }
-
     /// <summary>Simulated clocks: each host frame advances them by UnityHost.FrameTime (scaled by timeScale where Unity does).</summary>
     public static class Time
     {
-        internal static double m_Time, m_Unscaled, m_Realtime, m_FixedTime, m_LevelLoad;
+        internal static double m_Time, m_Realtime, m_FixedTime;
         internal static float m_Delta, m_UnscaledDelta;
         internal static bool inFixedStep;
 
-        public static float time { get { return (float)(inFixedStep ? m_FixedTime : m_Time); } }
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : m_Delta; } }
-        public static float unscaledTime { get { return (float)m_Unscaled; } }
         public static float unscaledDeltaTime { get { return m_UnscaledDelta; } }
         public static float realtimeSinceStartup { get { return (float)m_Realtime; } }
-        public static float fixedTime { get { return (float)m_FixedTime; } }
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
-        public static float timeSinceLevelLoad { get { return (float)(m_Time - m_LevelLoad); } }
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static int frameCount { get; private set; }
 
         internal static void Advance(float frame)
         {
             frameCount++;
             m_UnscaledDelta = frame;
-            m_Unscaled += frame;
             m_Realtime += frame;
             m_Delta = frame * timeScale;
             m_Time += m_Delta;
@@ -741,7 +669,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            m_Time = m_Unscaled = m_Realtime = m_FixedTime = m_LevelLoad = 0;
+            m_Time = m_Realtime = m_FixedTime = 0;
             m_Delta = m_UnscaledDelta = 0;
             inFixedStep = false;
             timeScale = 1f;
@@ -750,57 +678,40 @@ namespace UnityEngine
         }
     }
 
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-
     public struct Touch
     {
         public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
     /// <summary>Mouse and keys as the host sets them; touch 0 mirrors the mouse. Down/Up hold for the next frame only.</summary>
     public static class Input
     {
-        static Vector3 m_Mouse, m_LastMouse;
-        static bool held, down, up, moved;
+        static Vector3 m_Mouse;
+        static bool held, down, up;
         internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get { return m_Mouse; } }
-        public static bool touchSupported { get { return true; } }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool anyKeyDown { get { return down || keysDown.Count > 0; } }
-        public static bool anyKey { get { return held || keysDown.Count > 0; } }
 
         public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return false; }
 
         public static int touchCount { get { return held || down || up ? 1 : 0; } }
 
         public static Touch GetTouch(int index)
         {
             if (index != 0 || touchCount == 0) throw new ArgumentException("Index out of bounds.");
-            TouchPhase phase = down ? TouchPhase.Began : up ? TouchPhase.Ended : moved ? TouchPhase.Moved : TouchPhase.Stationary;
-            return new Touch { fingerId = 0, position = m_Mouse, deltaPosition = m_Mouse - m_LastMouse, phase = phase, tapCount = 1, deltaTime = Time.unscaledDeltaTime };
+            return new Touch { fingerId = 0 };
         }
 
-        public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) }; } }
-
-        internal static void Press(Vector3 pos) { m_LastMouse = m_Mouse = pos; held = down = true; }
-        internal static void Move(Vector3 pos) { m_Mouse = pos; moved = true; }
+        internal static void Press(Vector3 pos) { m_Mouse = pos; held = down = true; }
+        internal static void Move(Vector3 pos) { m_Mouse = pos; }
         internal static void Release(Vector3 pos) { m_Mouse = pos; held = false; up = true; }
 
         internal static void EndFrame()
         {
-            down = up = moved = false;
-            m_LastMouse = m_Mouse;
+            down = up = false;
             keysDown.Clear();
         }
 
@@ -808,17 +719,12 @@ namespace UnityEngine
         {
             EndFrame();
             held = false;
-            m_Mouse = m_LastMouse = Vector3.zero;
+            m_Mouse = Vector3.zero;
         }
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51, Alpha4 = 52, Alpha5 = 53, Alpha6 = 54, Alpha7 = 55, Alpha8 = 56, Alpha9 = 57,
-        A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, H = 104, I = 105, J = 106, K = 107, L = 108, M = 109,
-        N = 110, O = 111, P = 112, Q = 113, R = 114, S = 115, T = 116, U = 117, V = 118, W = 119, X = 120, Y = 121, Z = 122,
-        Delete = 127, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
+        Escape = 27, A = 97
     }
 }

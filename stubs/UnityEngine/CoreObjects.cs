@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
-    public enum Space { World = 0, Self = 1 }
+    public enum Space { Self = 1 }
 
     public class Object
     {
@@ -26,8 +26,6 @@ namespace UnityEngine
 
         internal virtual string GetName() { return m_Name; }
         internal virtual void SetName(string value) { m_Name = value; }
-
-        public int GetInstanceID() { return m_Id; }
 
         public override int GetHashCode() { return m_Id; }
 
@@ -53,22 +51,15 @@ namespace UnityEngine
 
         public static implicit operator bool(Object exists) { return !IsNull(exists); }
 
-        public static Object Instantiate(Object original) { return UnityHost.Clone(original, null, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent) { return UnityHost.Clone(original, parent, false, null, null); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return UnityHost.Clone(original, parent, instantiateInWorldSpace, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return UnityHost.Clone(original, null, true, position, rotation); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return UnityHost.Clone(original, parent, true, position, rotation); }
+        public static Object Instantiate(Object original) { return UnityHost.Clone(original, null); }
+        public static Object Instantiate(Object original, Transform parent) { return UnityHost.Clone(original, parent); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
         /// <summary>Destroyed at the end of the frame (after t seconds of scaled time).</summary>
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { UnityHost.QueueDestroy(obj, t); }
         public static void DestroyImmediate(Object obj) { UnityHost.DestroyNow(obj, true); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { UnityHost.DestroyNow(obj, true); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -88,15 +79,6 @@ namespace UnityEngine
             Object[] all = FindObjectsOfType(type, false);
             return all.Length > 0 ? all[0] : null;
         }
-        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType<T>(false); }
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
-        {
-            Object[] all = FindObjectsOfType(typeof(T), includeInactive);
-            T[] result = new T[all.Length];
-            Array.Copy(all, result, all.Length);
-            return result;
-        }
-        public static Object[] FindObjectsOfType(Type type) { return FindObjectsOfType(type, false); }
         public static Object[] FindObjectsOfType(Type type, bool includeInactive)
         {
             List<Object> result = new List<Object>();
@@ -120,8 +102,6 @@ namespace UnityEngine
         internal bool asset;           // a prefab root (Resources): not in the scene until instantiated
         internal bool dontDestroy;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -129,11 +109,6 @@ namespace UnityEngine
             m_Transform.gameObject = this;
             components.Add(m_Transform);
             UnityHost.objects.Add(this);
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
         }
 
         public Transform transform { get { return m_Transform; } }
@@ -167,8 +142,8 @@ namespace UnityEngine
             get
             {
                 GameObject root = m_Transform.root.gameObject;
-                if (root.asset) return new SceneManagement.Scene(null, -1);
-                if (root.dontDestroy) return new SceneManagement.Scene("DontDestroyOnLoad", -1);
+                if (root.asset) return new SceneManagement.Scene(null);
+                if (root.dontDestroy) return new SceneManagement.Scene("DontDestroyOnLoad");
                 return SceneManagement.SceneManager.GetActiveScene();
             }
         }
@@ -179,8 +154,6 @@ namespace UnityEngine
             m_Active = value;
             UnityHost.Refresh(this);
         }
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         internal void SetActiveQuiet(bool value) { m_Active = value; }
 
@@ -196,8 +169,8 @@ namespace UnityEngine
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (rt != null && !rt.IsAbstract && Find(rt) == null) AddComponent(rt);
+                Type rt = req.m_Type0;
+                if (rt != null && !rt.IsAbstract && Find(rt) == null) AddComponent(rt);
             }
             Component c = (Component)Activator.CreateInstance(componentType, true);
             c.gameObject = this;
@@ -235,9 +208,7 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             List<Component> list = new List<Component>();
@@ -245,7 +216,6 @@ namespace UnityEngine
             return list.Count > 0 ? list[0] : null;
         }
 
-        public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return ToArray<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
         {
@@ -268,26 +238,6 @@ namespace UnityEngine
             return false;
         }
 
-        public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = m_Transform; t != null; t = t.parent)
-            {
-                if (!t.gameObject.ActiveChain) continue;
-                Component c = t.gameObject.Find(type);
-                if (c != null) return c;
-            }
-            return null;
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<Component> list = new List<Component>();
-            for (Transform t = m_Transform; t != null; t = t.parent)
-                if (includeInactive || t.gameObject.ActiveChain) list.AddRange(t.gameObject.GetComponents(typeof(T)));
-            return ToArray<T>(list.ToArray());
-        }
-
         static T[] ToArray<T>(Component[] found)
         {
             T[] result = new T[found.Length];
@@ -296,8 +246,6 @@ namespace UnityEngine
         }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
         /// <summary>Calls the method on every MonoBehaviour of this object (disabled ones too, as Unity), if it is active.</summary>
         public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -310,13 +258,6 @@ namespace UnityEngine
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-            foreach (Transform child in m_Transform.children.ToArray())
-                child.gameObject.BroadcastMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
         }
 
         /// <summary>The first active object with this name, or with this path ("a/b", "/a/b" from a root).</summary>
@@ -337,22 +278,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in UnityHost.objects)
-                if (!go.destroyed && go.tag == tag && go.activeInHierarchy) list.Add(go);
-            return list.ToArray();
-        }
     }
 
     public class Component : Object
@@ -366,25 +291,11 @@ namespace UnityEngine
         internal override string GetName() { return gameObject != null ? gameObject.name : base.GetName(); }
         internal override void SetName(string value) { if (gameObject != null) gameObject.name = value; else base.SetName(value); }
 
-        public bool CompareTag(string tag) { return gameObject.tag == tag; }
-
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
-        public Component[] GetComponents(Type type) { return gameObject.GetComponents(type); }
         public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return gameObject.GetComponentInChildren<T>(includeInactive); }
-        public Component GetComponentInChildren(Type t, bool includeInactive = false) { return gameObject.GetComponentInChildren(t, includeInactive); }
         public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return gameObject.GetComponentsInParent<T>(includeInactive); }
 
         public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObject.SendMessage(methodName, value, options); }
-        public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.BroadcastMessage(methodName, parameter, options); }
     }
 
     public class Behaviour : Component
@@ -401,8 +312,6 @@ namespace UnityEngine
                 if (gameObject != null) UnityHost.RefreshComponent(this);
             }
         }
-
-        public bool isActiveAndEnabled { get { return m_Enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -424,17 +333,7 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) { UnityHost.StopRoutines(this, r => r.routine == routine); }
         public void StopCoroutine(string methodName) { UnityHost.StopRoutines(this, r => r.methodName == methodName); }
-        public void StopAllCoroutines() { UnityHost.StopRoutines(this, r => true); }
-
-        public void Invoke(string methodName, float time) { UnityHost.AddInvoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { UnityHost.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { UnityHost.invokes.RemoveAll(i => i.owner == this); }
-        public void CancelInvoke(string methodName) { UnityHost.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-        public bool IsInvoking(string methodName) { return UnityHost.invokes.Exists(i => i.owner == this && i.method == methodName); }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     /// <summary>Hierarchy and values. position = parent's position + localPosition (no rotation or scale composed).</summary>
@@ -479,15 +378,6 @@ namespace UnityEngine
             set { if (m_Parent == null) m_LocalEuler = value; else rotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 lossyScale
-        {
-            get { return m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale); }
-        }
-
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-
         public Transform parent
         {
             get { return m_Parent; }
@@ -512,7 +402,7 @@ namespace UnityEngine
         {
             Vector3 world = position;
             Quaternion worldRot = rotation;
-            Attach(parent, -1);
+            Attach(parent);
             if (worldPositionStays)
             {
                 position = world;
@@ -521,19 +411,15 @@ namespace UnityEngine
             UnityHost.Refresh(gameObject);
         }
 
-        // Moves this transform under parent (at index, -1 = last) without messages or value changes.
-        internal void Attach(Transform parent, int index)
+        // Moves this transform under parent (last) without messages or value changes.
+        internal void Attach(Transform parent)
         {
             for (Transform t = parent; t != null; t = t.m_Parent)
                 if (t == this) return;
-            if (parent == m_Parent && index < 0) return;
+            if (parent == m_Parent) return;
             if (m_Parent != null) m_Parent.children.Remove(this);
             m_Parent = parent;
-            if (parent != null)
-            {
-                if (index < 0 || index > parent.children.Count) parent.children.Add(this);
-                else parent.children.Insert(index, this);
-            }
+            if (parent != null) parent.children.Add(this);
         }
 
         List<Transform> Siblings { get { return m_Parent != null ? m_Parent.children : null; } }
@@ -545,7 +431,7 @@ namespace UnityEngine
             {
                 GameObject go = new GameObject(children.Count.ToString());
                 go.blank = true;
-                go.transform.Attach(this, -1);
+                go.transform.Attach(this);
             }
             if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
             return children[index];
@@ -567,15 +453,13 @@ namespace UnityEngine
                     GameObject go = new GameObject(seg);
                     go.blank = true;
                     go.layer = cur.gameObject.layer;
-                    go.transform.Attach(cur, -1);
+                    go.transform.Attach(cur);
                     next = go.transform;
                 }
                 cur = next;
             }
             return cur;
         }
-
-        public Transform FindChild(string n) { return Find(n); }
 
         public int GetSiblingIndex() { return Siblings == null ? 0 : Siblings.IndexOf(this); }
 
@@ -587,39 +471,12 @@ namespace UnityEngine
             s.Insert(Math.Max(0, Math.Min(index, s.Count)), this);
         }
 
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-                if (t == parent) return true;
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (Transform child in children.ToArray()) child.SetParent(null, true);
-        }
-
-        public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 
         public void Translate(Vector3 translation, Space relativeTo)
         {
-            position += relativeTo == Space.World ? translation : rotation * translation;
+            position += rotation * translation;
         }
-
-        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
-        public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
-
-        public void Rotate(Vector3 eulers, Space relativeTo)
-        {
-            if (relativeTo == Space.Self) m_LocalEuler += eulers;
-            else rotation = Quaternion.Euler(eulers) * rotation;
-        }
-
-        public Vector3 TransformPoint(Vector3 position) { return this.position + position; }
-        public Vector3 InverseTransformPoint(Vector3 position) { return position - this.position; }
 
         public IEnumerator GetEnumerator()
         {
@@ -636,28 +493,14 @@ namespace UnityEngine
             set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
         }
 
-        public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-
-        public Rect rect
-        {
-            get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
-        }
-
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-        {
-            sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
-        }
-
-        public enum Axis { Horizontal = 0, Vertical = 1 }
     }
 
     public class UnityException : Exception
     {
-        public UnityException() { }
         public UnityException(string message) : base(message) { }
     }
 
@@ -678,43 +521,14 @@ namespace UnityEngine
         public HeaderAttribute(string header) { this.header = header; }
     }
 
-    public sealed class RangeAttribute : PropertyAttribute
-    {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class SpaceAttribute : Attribute
-    {
-        public readonly float height;
-        public SpaceAttribute() { height = 8; }
-        public SpaceAttribute(float height) { this.height = height; }
-    }
-
-    public sealed class TextAreaAttribute : PropertyAttribute
-    {
-        public TextAreaAttribute() { }
-        public TextAreaAttribute(int minLines, int maxLines) { }
-    }
-
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
 
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class AddComponentMenu : Attribute
-    {
-        public AddComponentMenu(string menuName) { }
-    }
 }
 
 namespace UnityEngine.SceneManagement
@@ -722,14 +536,10 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         readonly string m_Name;
-        readonly int m_Index;
 
-        internal Scene(string name, int buildIndex) { m_Name = name; m_Index = buildIndex; }
+        internal Scene(string name) { m_Name = name; }
 
         public string name { get { return m_Name; } }
-        public int buildIndex { get { return m_Index; } }
-        public bool isLoaded { get { return m_Name != null; } }
-        public bool IsValid() { return m_Name != null; }
         public int rootCount { get { return GetRootGameObjects().Length; } }
 
         public GameObject[] GetRootGameObjects()
@@ -747,19 +557,9 @@ namespace UnityEngine.SceneManagement
     {
         internal static string activeName = "";
 
-        public static Scene GetActiveScene() { return new Scene(activeName, UnityHost.sceneOrder.IndexOf(activeName)); }
+        public static Scene GetActiveScene() { return new Scene(activeName); }
 
         /// <summary>Loads at the end of the frame (or, called between frames, at the start of the next one).</summary>
         public static void LoadScene(string sceneName) { UnityHost.pendingScene = sceneName; }
-
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            if (sceneBuildIndex < 0 || sceneBuildIndex >= UnityHost.sceneOrder.Count)
-            {
-                Debug.LogError("Scene with build index " + sceneBuildIndex + " couldn't be loaded because it has not been added to the build settings.");
-                return;
-            }
-            LoadScene(UnityHost.sceneOrder[sceneBuildIndex]);
-        }
     }
 }

@@ -18,14 +18,12 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+        OSXPlayer = 1, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13
     }
 
     public static class Application
     {
         public static string persistentDataPath { get { return UnityHost.DataPath; } }
-        public static string dataPath { get { return UnityHost.DataPath; } }
 
         /// <summary>The player the program runs as: the desktop player of the machine's system (not a phone).</summary>
         public static RuntimePlatform platform
@@ -39,40 +37,16 @@ namespace UnityEngine
         }
 
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static string version { get { return "1.0"; } }
-        public static int targetFrameRate { get; set; } = -1;
-
-        /// <summary>Nothing to quit here: the host decides when the program ends.</summary>
-        public static void Quit() { }
-
-        /// <summary>No browser or store here: nothing is opened.</summary>
-        public static void OpenURL(string url) { }
     }
 
     public static class Debug
     {
         static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 
-        public static bool isDebugBuild { get { return true; } }
-
         public static void Log(object message) { UnityHost.AddLog(Text(message), false); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { UnityHost.AddLog(Text(message), false); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
         public static void LogError(object message) { UnityHost.AddLog(Text(message), true); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception exception) { UnityHost.LogException(exception); }
-        public static void LogException(Exception exception, Object context) { UnityHost.LogException(exception); }
-
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     /// <summary>Editor drawing aids: nothing is drawn.</summary>
@@ -80,7 +54,6 @@ namespace UnityEngine
     {
         public static Color color { get; set; } = Color.white;
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 
     /// <summary>Kept in PlayerPrefs.json under Application.persistentDataPath: loaded on first use, written by Save.</summary>
@@ -145,11 +118,6 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(json)) return type.IsValueType ? Activator.CreateInstance(type) : null;
             return JsonConvert.DeserializeObject(json, type, settings);
-        }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            JsonConvert.PopulateObject(json, objectToOverwrite, settings);
         }
 
         sealed class FieldResolver : DefaultContractResolver

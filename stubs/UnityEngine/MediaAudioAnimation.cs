@@ -8,7 +8,7 @@ namespace UnityEngine
         public float length { get; set; }
     }
 
-    // Play sets isPlaying until Stop or Pause (a clip never ends by itself here).
+    // Play sets isPlaying until Stop (a clip never ends by itself here).
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
@@ -26,15 +26,6 @@ namespace UnityEngine
         public void Stop()
         {
             isPlaying = false;
-        }
-
-        public void Pause()
-        {
-            isPlaying = false;
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
         }
     }
 

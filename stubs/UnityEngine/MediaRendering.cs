@@ -11,21 +11,10 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public int width;
-        public int height;
     }
 
     public class Texture2D : Texture
     {
-        public Texture2D() : this(2, 2)
-        {
-        }
-
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
     }
 
     public class Shader : Object
@@ -40,7 +29,6 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
         public Texture mainTexture;
 
         public Material()
@@ -49,14 +37,11 @@ namespace UnityEngine
 
         public Material(Shader shader)
         {
-            this.shader = shader;
         }
     }
 
     public abstract class Renderer : Component
     {
-        public bool enabled = true;
-        public int sortingOrder;
         private Material m_Material;
 
         // A renderer always has a material: a blank one until one is set.
@@ -109,18 +94,6 @@ namespace UnityEngine
         public Vector3 GetPosition(int index)
         {
             return positions[index];
-        }
-
-        public void SetPositions(Vector3[] newPositions)
-        {
-            Array.Copy(newPositions, positions, Math.Min(newPositions.Length, positions.Length));
-        }
-
-        public int GetPositions(Vector3[] result)
-        {
-            int n = Math.Min(result.Length, positions.Length);
-            Array.Copy(positions, result, n);
-            return n;
         }
     }
 
@@ -207,16 +180,8 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-
         public void Play(bool withChildren = true)
         {
-            isPlaying = true;
-        }
-
-        public void Stop(bool withChildren = true)
-        {
-            isPlaying = false;
         }
     }
 }

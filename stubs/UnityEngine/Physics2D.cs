@@ -8,14 +8,7 @@ namespace UnityEngine
     public enum RigidbodyType2D
     {
         Dynamic = 0,
-        Kinematic = 1,
-        Static = 2
-    }
-
-    public enum ForceMode2D
-    {
-        Force = 0,
-        Impulse = 1
+        Kinematic = 1
     }
 
     public static class Physics2D
@@ -26,13 +19,10 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity;
         public float gravityScale = 1f;
-        public float mass = 1f;
         public bool simulated = true;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
 
-        private Vector2 force;
         private bool moving;
         private Vector2 moveTarget;
 
@@ -55,22 +45,9 @@ namespace UnityEngine
             moving = true;
         }
 
-        // Force is applied over the next fixed step; Impulse changes the velocity at once.
-        public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (mode == ForceMode2D.Impulse)
-            {
-                velocity += f / mass;
-            }
-            else
-            {
-                force += f;
-            }
-        }
-
         // One fixed step: a pending MovePosition lands (and is the step's whole move); else a Dynamic
-        // body takes velocity += (gravity * gravityScale + force / mass) * dt, then position += velocity * dt.
-        // Kinematic and Static bodies move only by MovePosition; rotation is not simulated.
+        // body takes velocity += gravity * gravityScale * dt, then position += velocity * dt.
+        // Kinematic bodies move only by MovePosition; rotation is not simulated.
         private void FixedUpdate()
         {
             if (!simulated)
@@ -81,17 +58,14 @@ namespace UnityEngine
             if (moving)
             {
                 moving = false;
-                force = Vector2.zero;
                 position = moveTarget;
                 return;
             }
             if (bodyType != RigidbodyType2D.Dynamic)
             {
-                force = Vector2.zero;
                 return;
             }
-            velocity += (Physics2D.gravity * gravityScale + force / mass) * dt;
-            force = Vector2.zero;
+            velocity += Physics2D.gravity * gravityScale * dt;
             position += velocity * dt;
         }
     }
@@ -100,23 +74,6 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector2 offset;
-
-        // The Rigidbody2D on this object or the nearest parent.
-        public Rigidbody2D attachedRigidbody
-        {
-            get
-            {
-                for (Transform t = transform; t != null; t = t.parent)
-                {
-                    Rigidbody2D body = UnityHost.OwnComponent<Rigidbody2D>(t.gameObject);
-                    if (body != null)
-                    {
-                        return body;
-                    }
-                }
-                return null;
-            }
-        }
     }
 
     public class BoxCollider2D : Collider2D
@@ -149,7 +106,7 @@ namespace UnityEngine
         }
     }
 
-    // A contact as one side sees it: gameObject, collider and rigidbody are the other side's.
+    // A contact as one side sees it: gameObject and collider are the other side's.
     public class Collision2D
     {
         private readonly GameObject other;
@@ -175,31 +132,15 @@ namespace UnityEngine
         {
             get { return otherCollider; }
         }
-
-        public Rigidbody2D rigidbody
-        {
-            get { return otherCollider.attachedRigidbody; }
-        }
     }
 
     public static partial class UnityHost
     {
-        // OnCollisionEnter2D(Collision2D) to a's components (the collision names b, b's Collider2D and
-        // Rigidbody2D), then to b's (naming a).
+        // OnCollisionEnter2D(Collision2D) to a's components (the collision names b and b's Collider2D),
+        // then to b's (naming a).
         public static void Contact(GameObject a, GameObject b)
         {
             Collide(a, b, "OnCollisionEnter2D");
-        }
-
-        // OnCollisionStay2D: one fixed step of a lasting contact.
-        public static void ContactStay(GameObject a, GameObject b)
-        {
-            Collide(a, b, "OnCollisionStay2D");
-        }
-
-        public static void ContactExit(GameObject a, GameObject b)
-        {
-            Collide(a, b, "OnCollisionExit2D");
         }
 
         // OnTriggerEnter2D(Collider2D) to a's components with b's collider, then to b's with a's.

@@ -12,7 +12,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
 
         public RectTransform rectTransform
         {
@@ -72,15 +71,8 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        private float m_MinValue;
         private float m_MaxValue = 1f;
         private float m_Value;
-
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set { m_MinValue = value; this.value = m_Value; }
-        }
 
         public float maxValue
         {
@@ -91,7 +83,7 @@ namespace UnityEngine.UI
         public float value
         {
             get { return m_Value; }
-            set { m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue); }
+            set { m_Value = Mathf.Clamp(value, 0f, m_MaxValue); }
         }
     }
 
