@@ -2,26 +2,14 @@
  * DrawLine: the line drawing shared by normal levels and challenge levels. LevelManager.LoadLevel
  * puts one on each normal level; ChallengePhysicsLine derives from it for challenge levels.
  *
- * While the component is enabled, LevelManager.isEnableDrawLine is true, the level isn't passed
- * and CanStartLine() answers true, a mouse press starts a line at the pressed world point
- * (Camera.main.ScreenToWorldPoint, z 0); dragging adds a point whenever the mouse has moved
- * minPointDistance, and each new segment's length is handed to SpendInk(length), which answers
- * false once the ink is gone (the line then ends); the release ends the line. A line is a child
- * GameObject "Line" of this object, placed at its first point, with a LineRenderer (width
- * lineWidth, colour InkColor, local positions), an EdgeCollider2D (the same local points) and a
- * Rigidbody2D that is kinematic while drawing and dynamic once finished. A line of fewer than two
- * points is removed; a finished one is handed to OnLineFinished(body).
- *
- * Hooks (virtual, for a subclass such as ChallengePhysicsLine):
- *   Color InkColor                      the line colour (here Level.inkColor)
- *   bool CanStartLine()                 whether a press may start a line (here: draw times left on a
- *                                       draw-limit level, else ink left)
- *   bool SpendInk(float length)         spend a segment's ink; false when none is left (here
- *                                       Level.UsedInk(length * inkPerUnit), none on draw-limit levels)
- *   void OnLineFinished(Rigidbody2D)    the line is done (here: joins Level.lineRigidList, the first
- *                                       line calls Level.EnableBallPhysics, a draw-limit level takes
- *                                       one of LevelManager.drawTimes, PlayPanel.UpdateDrawTimes, and
- *                                       at zero PlayPanel.DisplayDrawLimitTip)
+ * While LevelManager.isEnableDrawLine is true, the level isn't passed and CanStartLine() answers
+ * true, a mouse press starts a line at the pressed world point; dragging adds a point whenever the
+ * mouse has moved minPointDistance and hands the segment's length to SpendInk, which answers false
+ * once the ink is gone (the line then ends); the release ends the line. A line is a child "Line"
+ * with a LineRenderer, an EdgeCollider2D and a Rigidbody2D that is kinematic while drawing. A line
+ * of fewer than two points is removed; a finished one goes to OnLineFinished. The hooks (InkColor,
+ * CanStartLine, SpendInk, OnLineFinished) serve a normal level here: ink or draw times, then
+ * Level.lineRigidList, Level.EnableBallPhysics and PlayPanel's draw-times display.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -33,7 +21,7 @@ public class DrawLine : MonoBehaviour
     public float inkPerUnit = 5f;                   // 每单位线长消耗的墨水（共100）
 
     protected LevelManager LevelMng;
-    protected Level level;
+    private Level level;
 
     private GameObject lineObj;
     private LineRenderer lineRenderer;
@@ -96,7 +84,6 @@ public class DrawLine : MonoBehaviour
         lineRenderer.material = new Material(Shader.Find("Sprites/Default"));
         lineRenderer.startWidth = lineRenderer.endWidth = lineWidth;
         lineRenderer.startColor = lineRenderer.endColor = InkColor;
-        lineRenderer.positionCount = 0;
         edgeCollider = lineObj.AddComponent<EdgeCollider2D>();
         lineBody = lineObj.AddComponent<Rigidbody2D>();
         lineBody.isKinematic = true;

@@ -47,18 +47,6 @@ public class ShopPanel : BasePanel
         gameObject.SetActive(true);
     }
 
-    public override void OnPause()
-    {
-        base.OnPause();
-        gameObject.SetActive(false);
-    }
-
-    public override void OnResume()
-    {
-        base.OnResume();
-        gameObject.SetActive(true);
-    }
-
     public override void OnExit()
     {
         base.OnExit();

@@ -3,6 +3,7 @@
  * click uses an owned pencil (every pencil with the week pack) or buys it with coins. Owned pencils
  * are kept in PlayerPrefs under "Pencel_" + index; pencil 0 is owned from the start.
  */
+using System.Collections.Generic;
 using Five;
 using UnityEngine;
 
@@ -69,7 +70,7 @@ public class ShopPencel : SceneSingleton<ShopPencel>
     /// <summary>Unlocks one pencil not yet owned, chosen at random; none when all are owned.</summary>
     public static void UnlockRandomPencil()
     {
-        var locked = new System.Collections.Generic.List<int>();
+        List<int> locked = new List<int>();
         for (int i = 0; i < PencelCount; i++)
         {
             if (!IsUnlock(i))
