@@ -212,7 +212,6 @@ public class ComponentTests
 
     class Counter
     {
-        public int value;
     }
 
     class Keeper : Five.Singleton<Keeper>
