@@ -30,20 +30,10 @@ static class Fx
         Assert.True(UnityHost.Errors.Count == 0, string.Join("\n", UnityHost.Errors));
     }
 
-    public static GameObject Find(string name)
-    {
-        return GameObject.Find(name);
-    }
-
     // A private serialized field, as the inspector would set it.
     public static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
     }
 
-    public static void Click(string path)
-    {
-        UnityHost.Click(GameObject.Find(path));
-        UnityHost.Frame();
-    }
 }
