@@ -9,6 +9,8 @@ public static class StartScene
 {
     public static void Build()
     {
+        new GameObject("GameAddSet").AddComponent<GameAddSet>();
+
         GameObject cameraObj = new GameObject("Main Camera");
         cameraObj.tag = "MainCamera";
         Camera camera = cameraObj.AddComponent<Camera>();
@@ -50,8 +52,6 @@ public static class StartScene
         facade.canvas = canvas;
         facade.mainCamera = camera;
         scripts.SetActive(true);
-
-        new GameObject("GameAddSet").AddComponent<GameAddSet>();
     }
 
     public static void Load()

@@ -96,6 +96,7 @@ public class ChlgPlayPanel : BasePanel
         //暂停面板
         pausePanel = transform.Find("PausePanel").transform;
         luckPanel = transform.Find("LuckPanel").transform;
+        luckPanel.GetComponent<LuckPanel>().passpanel = GameFacade.Instance.passPanel;
         loadEffectPanel = transform.Find("LoadEffectPanel").transform;
         falldownEffectTrans = transform.Find("Effects/Falldown").GetComponent<RectTransform>();
         coinTxt = transform.Find("Top/CoinTxt").GetComponent<Text>();

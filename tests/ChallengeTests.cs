@@ -48,7 +48,7 @@ public class ChallengeTests
         PlayerPrefs.SetInt("HitHeadScore", best);
         Gf.challengePanel.falldownBtn.interactable = false;
         Gf.challengePanel.hitheadBtn.interactable = false;
-        foreach (string hidden in new[] { "PausePanel", "GOPanel", "LuckPanel" })
+        foreach (string hidden in new[] { "PausePanel", "GOPanel" })
         {
             Chlg.transform.Find(hidden).gameObject.SetActive(false);
         }
@@ -164,7 +164,8 @@ public class ChallengeTests
     }
 
     // Passes the current falldown level; the play panel's luck wheel (eight items) is built on first use.
-    static void PassFalldown(ChallengeLevel level)
+    // With `again`, the wheel spins out and "again" is refused with 20 coins, bought with 100, then OK closes it.
+    static void PassFalldown(ChallengeLevel level, bool again = false)
     {
         GameObject luck = Chlg.transform.Find("LuckPanel").gameObject;
         LuckPanel wheel = luck.GetComponent<LuckPanel>();
@@ -179,7 +180,23 @@ public class ChallengeTests
         UnityHost.Trigger(level.ball.gameObject, level.transform.Find("Goal").gameObject);
         UnityHost.Step(1.2f);
         Assert.True(luck.activeSelf);
-        Tap("LuckPanel/RewardPanel/closeBtn");
+        if (again)
+        {
+            UnityHost.Step(14f);
+            Gf.coinNum = 20;
+            Tap("LuckPanel/againBtn");
+            Assert.True(Gf.passPanel.tipWindow.activeSelf);
+            Gf.coinNum = 100;
+            Tap("LuckPanel/againBtn");
+            Assert.Equal(70, PlayerPrefs.GetInt("currentCoinNum"));
+            UnityHost.Step(14f);
+            Assert.Contains(Gf.coinNum - 70, new[] { 5, 10, 15, 30, 50, 0 });
+            Tap("LuckPanel/OKBtn");
+        }
+        else
+        {
+            Tap("LuckPanel/RewardPanel/closeBtn");
+        }
         UnityHost.Step(5f);
     }
 
@@ -230,7 +247,7 @@ public class ChallengeTests
         Assert.Equal("falldown6(Clone)", Gf.LevelMng.currentLevelObj.name);
         Assert.Equal("6,1,1,1,1", PlayerPrefs.GetString("ChallengeCurLevel"));
         UnityHost.Step(4f);
-        PassFalldown(Gf.LevelMng.currentLevelObj.GetComponent<ChallengeLevel>());
+        PassFalldown(Gf.LevelMng.currentLevelObj.GetComponent<ChallengeLevel>(), true);
         Assert.Same(panel, Gf.UIMng.panelStack.Peek());
         Assert.Equal(6, Gf.LevelMng.ChallengeCurLevel1);
         Fx.NoErrors();

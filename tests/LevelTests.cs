@@ -57,6 +57,19 @@ public class LevelTests
         UnityHost.Step(1.2f);
     }
 
+    // The pass panel's luck wheel as its prefab holds it: eight items, the panel handed in.
+    static LuckPanel Wheel()
+    {
+        LuckPanel luck = Gf.passPanel.luckPanel.GetComponent<LuckPanel>();
+        luck.passpanel = Gf.passPanel;
+        luck.Items = new RectTransform[8];
+        for (int i = 0; i < 8; i++)
+        {
+            luck.Items[i] = (RectTransform)Child(luck.gameObject, "Item" + i).transform;
+        }
+        return luck;
+    }
+
     // A press-drag-release from (x0,y) to (x1,y) in screen pixels.
     static void Draw(float x0, float x1, float y = 960)
     {
@@ -145,7 +158,6 @@ public class LevelTests
     {
         Start(1);
         GameObject tip = Gf.playPanel.transform.Find("TipWindow").gameObject;
-        tip.SetActive(false);
         Gf.hintNum = 1;
         Tap(Gf.playPanel, "Top/HintBtn");
         Assert.Equal(0, PlayerPrefs.GetInt("HINT"));
@@ -187,8 +199,7 @@ public class LevelTests
 
         // The reward card: the wheel for 30 coins, the tip when short.
         pass.videoBtn.gameObject.SetActive(true);
-        pass.tipWindow.SetActive(false);
-        pass.luckPanel.gameObject.SetActive(false);
+        Wheel();
         Gf.coinNum = 40;
         Tap(pass, "Bg/VideoBtn");
         Assert.Equal(10, Gf.coinNum);
@@ -226,7 +237,6 @@ public class LevelTests
     public void A10_ReplaySkip()
     {
         Start(1, 2);
-        Gf.playPanel.transform.Find("Top/HintBtn").GetComponent<Animation>().clip = new AnimationClip();
         Draw(270, 810);
         GameObject first = Lm.currentLevelObj;
         Tap(Gf.playPanel, "Top/ReplayBtn", 1.2f);
@@ -322,15 +332,7 @@ public class LevelTests
     {
         Start();
         Gf.UIMng.PushPanel(UIPanelType.PassPanel);
-        GameObject wheel = Gf.passPanel.luckPanel.gameObject;
-        wheel.SetActive(false);
-        LuckPanel luck = wheel.AddComponent<LuckPanel>();
-        luck.passpanel = Gf.passPanel;
-        luck.Items = new RectTransform[8];
-        for (int i = 0; i < 8; i++)
-        {
-            luck.Items[i] = (RectTransform)Child(wheel, "Item" + i).transform;
-        }
+        GameObject wheel = Wheel().gameObject;
         Gf.coinNum = 100;
         Gf.SaveCoinData();
         wheel.SetActive(true);

@@ -161,8 +161,6 @@ public class MainGameTests
     {
         MainPanel main = Home();
         GameObject gift = main.transform.Find("GiftPanel").gameObject;
-        gift.SetActive(false);
-        gift.AddComponent<GiftPanel>();
         Children(main, "GiftPanel/Panel1/FreeCoins", 3);
         Tap(main, "Top/GiftBtn");
         Assert.True(gift.activeSelf);

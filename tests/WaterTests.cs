@@ -28,7 +28,7 @@ public class WaterTests
     {
         GameObject go = (parent ?? new GameObject("Canvas").transform).Find(typeof(T).Name + parent?.childCount).gameObject;
         go.SetActive(false);
-        T c = go.AddComponent<T>();
+        T c = go.GetComponent<T>();
         setup?.Invoke(c);
         go.SetActive(true);
         return c;

@@ -98,7 +98,7 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         readonly Transform m_Transform;
         bool m_Active = true;
-        internal bool blank;           // a placeholder made for missing scene/prefab content (DESIGN.md rules 1-4)
+        internal bool blank;           // a placeholder made for missing scene/prefab content (DESIGN.md rules 1-6)
         internal bool asset;           // a prefab root (Resources): not in the scene until instantiated
         internal bool dontDestroy;
 
@@ -177,6 +177,7 @@ namespace UnityEngine
             components.Add(c);
             UnityHost.EmptySerializedCollections(c);
             if (blank) UnityHost.FillBlankFields(c);
+            if (blank && c is Animation anim && anim.clip == null) anim.clip = new AnimationClip { name = name };
             UnityHost.RefreshComponent(c);
             return c;
         }
@@ -437,7 +438,12 @@ namespace UnityEngine
             return children[index];
         }
 
-        /// <summary>The child at this path ("a/b"). A missing path is made of blank placeholder objects (DESIGN.md rule 1).</summary>
+        /// <summary>
+        /// The child at this path ("a/b"). A missing path is made of blank placeholder objects (DESIGN.md rule 1).
+        /// Rule 5: a blank object named like one of the project's MonoBehaviours (e.g. "GiftPanel", "LuckPanel",
+        /// "TipWindow") carries that script, as a blank prefab does (rule 3), and starts inactive: the code that
+        /// looks it up shows it itself.
+        /// </summary>
         public Transform Find(string n)
         {
             if (n == null) throw new ArgumentNullException("n");
@@ -454,6 +460,12 @@ namespace UnityEngine
                     go.blank = true;
                     go.layer = cur.gameObject.layer;
                     go.transform.Attach(cur);
+                    Type script = Resources.FindScript(seg);
+                    if (script != null)
+                    {
+                        go.SetActive(false);
+                        go.AddComponent(script);
+                    }
                     next = go.transform;
                 }
                 cur = next;

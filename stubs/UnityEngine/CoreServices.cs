@@ -185,7 +185,7 @@ namespace UnityEngine
             return go;
         }
 
-        static Type FindScript(string name)
+        internal static Type FindScript(string name)
         {
             if (scripts.TryGetValue(name, out Type found)) return found;
             foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())

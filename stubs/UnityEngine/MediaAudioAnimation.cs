@@ -39,7 +39,8 @@ namespace UnityEngine
         public float time;
     }
 
-    // Play starts the default clip (nothing without one) and plays until Stop.
+    // Play starts the default clip (nothing without one) and plays until Stop. One made for a blank placeholder
+    // carries a blank clip named after its object (missing art, DESIGN.md rule 6).
     public class Animation : Behaviour
     {
         public AnimationClip clip;
