@@ -456,7 +456,7 @@ namespace UnityEngine
             return value;
         }
 
-        // ---- blank placeholders (DESIGN.md rules 4 and 6) ----
+        // ---- blank placeholders (DESIGN.md rule 4) ----
 
         static int fillDepth;
 

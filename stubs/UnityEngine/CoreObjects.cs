@@ -177,7 +177,7 @@ namespace UnityEngine
             components.Add(c);
             UnityHost.EmptySerializedCollections(c);
             if (blank) UnityHost.FillBlankFields(c);
-            if (blank && c is Animation anim && anim.clip == null) anim.clip = new AnimationClip { name = name };
+            if (blank && c is Animation anim) anim.clip = new AnimationClip { name = name };
             UnityHost.RefreshComponent(c);
             return c;
         }
