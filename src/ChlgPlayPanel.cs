@@ -310,15 +310,15 @@ public class ChlgPlayPanel : BasePanel
                     GameFCD.ScreenDarken();
                     break;
                 case ChallengeType.wormhole:
-                    LevelMng.LoadChallengeLevel(0, LevelMng.ChallengeCurLevel3 - 1);
+                    LevelMng.LoadChallengeLevel(2, LevelMng.ChallengeCurLevel3 - 1);
                     GameFCD.mainCamera.transform.position = GameFCD.challengePanel.falldownCamPos[LevelMng.ChallengeCurLevel3 - 1];
                     break;
                 case ChallengeType.maze:
-                    LevelMng.LoadChallengeLevel(0, LevelMng.ChallengeCurLevel4 - 1);
+                    LevelMng.LoadChallengeLevel(3, LevelMng.ChallengeCurLevel4 - 1);
                     GameFCD.mainCamera.transform.position = GameFCD.challengePanel.falldownCamPos[LevelMng.ChallengeCurLevel4 - 1];
                     break;
                 case ChallengeType.ghost:
-                    LevelMng.LoadChallengeLevel(0, LevelMng.ChallengeCurLevel5 - 1);
+                    LevelMng.LoadChallengeLevel(4, LevelMng.ChallengeCurLevel5 - 1);
                     GameFCD.mainCamera.transform.position = GameFCD.challengePanel.falldownCamPos[LevelMng.ChallengeCurLevel5 - 1];
                     break;
                 default:

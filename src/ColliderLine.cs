@@ -1,9 +1,9 @@
 /*
  * ColliderLine draws the outline of its object's 2D collider once, at Start, with a LineRenderer
  * it adds and styles from the inspector color and width. Box colliders get a closed rectangle in
- * world coordinates around the transform. Polygon colliders get the points of their first path.
- * Other collider types get no positions, and later movement of the object does not redraw the
- * line.
+ * world coordinates around the transform. Polygon colliders get the points of their first path,
+ * closed, in the object's own space. Other collider types get no positions, and later movement of
+ * the object does not redraw the box line.
  */
 using UnityEngine;
 
@@ -65,8 +65,9 @@ public class ColliderLine : MonoBehaviour
             if (polygon != null)
             {
                 // Only path 0 is drawn, and its points are used as given, plus the collider
-                // offset.
-                colliderLine.positionCount = polygon.GetPath(0).Length;
+                // offset, in the object's space as the collider's path is.
+                colliderLine.useWorldSpace = false;
+                colliderLine.positionCount = polygon.GetPath(0).Length + 1;
                 for (int i = 0; i < colliderLine.positionCount; i++)
                 {
                     // The final position repeats vertex 0 so the line returns to its start.

@@ -9,6 +9,7 @@ public class DDUnlockTip : MonoBehaviour
 {
     public void ShowUnlockTip()
     {
+        gameObject.SetActive(true);
         GetComponent<CanvasGroup>().DOFade(1, 0.5f).OnComplete(
             () => {
                 gameObject.SetActive(true);

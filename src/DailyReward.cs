@@ -64,7 +64,7 @@ public class DailyReward : MonoBehaviour
                 coinNum.text = "X 180";
                 hintNum.text = "X " + 1;
                 // 数数-领钻统计
-                TJGsa.Bonus(new TJGsa.Param() { source = 2, coin = 100 });
+                TJGsa.Bonus(new TJGsa.Param() { source = 2, coin = 180 });
                 break;
             default:
                 break;
@@ -97,9 +97,8 @@ public class DailyReward : MonoBehaviour
         {
             if (!CoinData.Instance.CanGetVipDailyAward)
             {
-                // Counts down to the next local midnight, while eligibility itself comes from the
-                // 24-hour rule in CanGetVipDailyAward.
-                System.DateTime overTimer = System.DateTime.Today.AddDays(1);
+                // Counts down to 24 hours after the last claim, the rule CanGetVipDailyAward keeps.
+                System.DateTime overTimer = CoinData.Instance.LastGetAwardTime.AddDays(1);
                 var overTime = (overTimer - System.DateTime.Now);
                 leftTime.text = "距离下次领取奖励剩余 " + overTime.Hours + "时" + overTime.Minutes + "分" + overTime.Seconds + "秒";
             }

@@ -103,7 +103,7 @@ public class GiftPanel : MonoBehaviour
     private void FreeBtnClick()
     {
         freeBtn.gameObject.SetActive(false);
-        StartCoroutine(FreeCoinAnim(38));
+        GameFCD.StartCoroutine(FreeCoinAnim(38));
         freeTimer.gameObject.SetActive(true);
 
         freeCoinDateTime = DateTime.Now;
@@ -136,7 +136,7 @@ public class GiftPanel : MonoBehaviour
         //判断是否需要播放视频的代码逻辑//
         if (GameFCD.isTestPackage || !GameFCD.adsMng.isOpenAd)
         {
-            StartCoroutine(VideoCoinAnim(200));
+            GameFCD.StartCoroutine(VideoCoinAnim(200));
 
             return;
         }
@@ -150,7 +150,7 @@ public class GiftPanel : MonoBehaviour
     {
         if (result)
         {
-            StartCoroutine(VideoCoinAnim(200));
+            GameFCD.StartCoroutine(VideoCoinAnim(200));
         }
         else
         {
@@ -183,6 +183,10 @@ public class GiftPanel : MonoBehaviour
             int tempMinute = (int)(hasTime / 60);
             int tempSecond = (int)(hasTime % 60);
             freeTimerTxt.text = string.Format("{0:d2}min {1:d2}s", tempMinute, tempSecond);
+        }
+        else
+        {
+            hasTime = 0;
         }
     }
 

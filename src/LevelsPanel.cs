@@ -253,6 +253,10 @@ public class LevelsPanel : BasePanel
                 });
 
             }
+            else
+            {
+                chapterId--;
+            }
         }
         else
         {

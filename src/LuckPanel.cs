@@ -279,7 +279,7 @@ public class LuckPanel : MonoBehaviour
 		if (result != 7)
 		{
 			coinAnimObjsTran.position = Items[itmeIndex].position;
-			StartCoroutine(CoinAnim(coinNum));
+			GameFacade.Instance.StartCoroutine(CoinAnim(coinNum));
 		}
 	}
 	/// <summary>
@@ -346,14 +346,14 @@ public class LuckPanel : MonoBehaviour
 				Items[itemIndex].Find("Two").gameObject.SetActive(false);
 				break;
 			case 6:
-				Items[itemIndex].Find("Coin/Num").GetComponent<Text>().text = "+10";
+				Items[itemIndex].Find("Coin/Num").GetComponent<Text>().text = "+50";
 				Items[itemIndex].Find("Coin").gameObject.SetActive(true);
 				Items[itemIndex].Find("Two").gameObject.SetActive(false);
 				break;
 			case 7:
 				Items[itemIndex].Find("Coin/Num").GetComponent<Text>().text = "+50";
-				Items[itemIndex].Find("Coin").gameObject.SetActive(true);
-				Items[itemIndex].Find("Two").gameObject.SetActive(false);
+				Items[itemIndex].Find("Coin").gameObject.SetActive(false);
+				Items[itemIndex].Find("Two").gameObject.SetActive(true);
 				break;
 
 		}

@@ -27,11 +27,11 @@ public class Pair3f
         List<Pair3f> pairList = new List<Pair3f>();
         if (list.Count > 0)
         {
-            foreach (Vector2f point in list)
+            for (int index = 0; index < list.Count; index++)
             {
+                Vector2f point = list[index];
                 // Indices wrap, so for [P, Q, R] the triples are (R,P,Q), (P,Q,R) and (Q,R,P). A
                 // single point gives (P,P,P).
-                int index = list.IndexOf(point);
                 int lastIndex = index - 1;
                 if (lastIndex < 0)
                 {

@@ -50,6 +50,8 @@ public class PauseView : MonoBehaviour
 
     public void Close()
     {
+        transform.DOKill();
+        GetComponent<CanvasGroup>().DOKill();
         Time.timeScale = 1;
         transform.localScale = Vector3.zero;
         GetComponent<CanvasGroup>().alpha = 0f;

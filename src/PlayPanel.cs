@@ -283,6 +283,10 @@ public class PlayPanel : BasePanel
     }
     void HintBtnClick()
     {
+        if (LevelMng.currentLevelObj.GetComponent<Level>().isDisplayHint || LevelMng.currentLevelHintLines.Length == 0)
+        {
+            return;
+        }
         if (GameFCD.hintNum > 0)
         {
             GameFCD.hintNum -= 1;

@@ -28,7 +28,7 @@ public class ScrollbarHide : MonoBehaviour,IPointerDownHandler,IPointerUpHandler
     public void move()
     {
         count = 10;
-        canvasGroup.transform.DOKill();
+        canvasGroup.DOKill();
         canvasGroup.alpha = 1;
     }
 
@@ -40,7 +40,7 @@ public class ScrollbarHide : MonoBehaviour,IPointerDownHandler,IPointerUpHandler
             {
                 if (canvasGroup.alpha == 1 && !isDonw)
                 {
-                    DOTween.To(() => canvasGroup.alpha, x => canvasGroup.alpha = x, 0, 0.8f).SetEase(Ease.Linear);
+                    canvasGroup.DOFade(0, 0.8f).SetEase(Ease.Linear);
                 }
             }
             else

@@ -262,8 +262,8 @@ public class SignInPanel : MonoBehaviour
 		else
 		{
 			// After today's sign-in, SignDay already includes today, so the slot just claimed
-			// falls below SignDay % 7 and shows as signed.
-			if (index < SignDay % 7)
+			// falls below (SignDay - 1) % 7 + 1 (all seven after the seventh) and shows as signed.
+			if (index < (SignDay - 1) % 7 + 1)
 			{
 				return DayState.signed;
 			}

@@ -23,7 +23,6 @@ public class SleepZZZAnim : MonoBehaviour
         {
             MoveAnim();
             ScaleAnim();
-            FadeAnim();
         }
         if (isScaleAnim && !isMoveAnim)
         {
@@ -32,6 +31,10 @@ public class SleepZZZAnim : MonoBehaviour
         if (isMoveAnim && !isScaleAnim)
         {
             MoveAnim();
+        }
+        if (isFadeAnim)
+        {
+            FadeAnim();
         }
     }
 

@@ -262,6 +262,10 @@ public class ChallengeTests
         UnityHost.MouseDown(new Vector3(540, 900, 0));
         UnityHost.Frame();
         Assert.True(Chlg.isStarted && !ball.isKinematic && ball.velocity.y > 0);
+        hh.ball.GetComponent<HitHeadBall>().ballTrail = null; // wraps across the right edge with no trail
+        hh.ball.position = new Vector3(20, 0, 0);
+        UnityHost.Step(0.05f);
+        Assert.True(hh.ball.position.x < 0);
         Hit(hh, Part.Head);
         Assert.Equal("2", Chlg.scoreTxt.text);
         Assert.Equal(coins + 2, PlayerPrefs.GetInt("currentCoinNum"));

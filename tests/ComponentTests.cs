@@ -139,6 +139,9 @@ public class ComponentTests
         hide.canvasGroup.alpha = 1;
         UnityHost.Step(0.5f);
         Assert.True(hide.canvasGroup.alpha < 1);
+        hide.move(); // scrolled again: the fade stops
+        UnityHost.Frame();
+        Assert.Equal(1f, hide.canvasGroup.alpha);
         Fx.NoErrors();
     }
 
@@ -198,6 +201,18 @@ public class ComponentTests
         Assert.Equal(new Vector3(-0.5f, 1.5f, 0), line.GetPosition(0));
         Assert.Equal(new Vector3(2.5f, 2.5f, 0), line.GetPosition(2));
         Assert.Equal(line.GetPosition(0), line.GetPosition(4));
+
+        // A square polygon away from the origin: four corners and the closing one, in the object's space.
+        GameObject square = new GameObject("Square");
+        square.transform.position = new Vector3(3, 3, 0);
+        square.AddComponent<PolygonCollider2D>().points = new[] { new Vector2(0, 0), new Vector2(0, 1), new Vector2(1, 1), new Vector2(1, 0) };
+        square.AddComponent<ColliderLine>();
+        UnityHost.Frame();
+        line = square.GetComponent<LineRenderer>();
+        Assert.False(line.useWorldSpace);
+        Assert.Equal(5, line.positionCount);
+        Assert.Equal(new Vector3(1, 0, 0), line.GetPosition(3));
+        Assert.Equal(Vector3.zero, line.GetPosition(4));
 
         GameObject cam = new GameObject("Camera");
         cam.SetActive(false);

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -66,6 +67,7 @@ public class LevelTests
         for (int i = 0; i < 8; i++)
         {
             luck.Items[i] = (RectTransform)Child(luck.gameObject, "Item" + i).transform;
+            luck.Items[i].position = new Vector3(i, 0, 0);
         }
         return luck;
     }
@@ -163,6 +165,9 @@ public class LevelTests
         Assert.Equal(0, PlayerPrefs.GetInt("HINT"));
         Assert.True(Lm.currentLevelHintLines[0].activeSelf);
         Assert.False(Lm.currentLevelHintLines[1].activeSelf);
+        Gf.coinNum = 100;
+        Tap(Gf.playPanel, "Top/HintBtn"); // the line is shown already: nothing is spent
+        Assert.Equal(100, Gf.coinNum);
         Lm.LoadLevel(0);
         Assert.False(Lm.currentLevelHintLines[0].activeSelf);
         Gf.coinNum = 150;
@@ -332,18 +337,30 @@ public class LevelTests
     {
         Start();
         Gf.UIMng.PushPanel(UIPanelType.PassPanel);
-        GameObject wheel = Wheel().gameObject;
+        LuckPanel luck = Wheel();
+        GameObject wheel = luck.gameObject;
         Gf.coinNum = 100;
         Gf.SaveCoinData();
         wheel.SetActive(true);
-        UnityHost.Step(14f);
+        // Each slot shows what it pays: its coins, or the double icon.
+        string[] shown = luck.Items.Select(i => i.Find("Two").gameObject.activeSelf ? "x2" : i.Find("Coin/Num").GetComponent<Text>().text).ToArray();
+        Assert.Equal("+10 +10 +15 +15 +30 +5 +50 x2", string.Join(" ", shown.OrderBy(s => s, System.StringComparer.Ordinal)));
+        GameObject again = wheel.transform.Find("againBtn").gameObject;
+        while (!again.activeSelf)
+        {
+            UnityHost.Step(0.02f);
+        }
+        Transform won = luck.Items.First(i => i.position == luck.selectItem.position);
+        UnityHost.Click(wheel.transform.Find("RewardPanel/closeBtn").gameObject); // closed as it stops: the coins still come
+        UnityHost.Step(2f);
         int paid = Gf.coinNum - 100;
-        Assert.Contains(paid, new[] { 5, 10, 15, 30, 50, 0 });
+        Assert.Equal(won.Find("Two").gameObject.activeSelf ? 0 : int.Parse(won.Find("Coin/Num").GetComponent<Text>().text), paid);
         Assert.Equal(paid == 0, Gf.passPanel.isRewardDouble);
         Assert.Equal(Gf.coinNum, PlayerPrefs.GetInt("currentCoinNum"));
-        Assert.True(wheel.transform.Find("againBtn").gameObject.activeSelf);
+        wheel.SetActive(true);
+        UnityHost.Step(14f);
         int before = Gf.coinNum;
-        UnityHost.Click(wheel.transform.Find("againBtn").gameObject);
+        UnityHost.Click(again);
         UnityHost.Step(14f);
         Assert.Contains(Gf.coinNum - before + 30, new[] { 5, 10, 15, 30, 50, 0 });
         Assert.True(wheel.transform.Find("OKBtn").gameObject.activeSelf);

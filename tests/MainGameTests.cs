@@ -178,6 +178,14 @@ public class MainGameTests
         Assert.True(main.isTimer && main.targetCoinDateTime > DateTime.Now.AddMinutes(7));
         Tap(gift.transform, "Panel1/CloseBtn");
         Assert.False(gift.activeSelf);
+        // Reopened after the countdown ended while closed: free again; closing during the coin animation keeps the coins.
+        Fx.Set(gift.GetComponent<GiftPanel>(), "targetCoinDateTime", DateTime.Now);
+        Tap(main, "Top/GiftBtn");
+        Assert.True(On(gift.transform, "Panel1/FreeBtn"));
+        Tap(gift.transform, "Panel1/FreeBtn");
+        Tap(gift.transform, "Panel1/CloseBtn");
+        UnityHost.Step(2f);
+        Assert.Equal(76, Gf.coinNum);
         Gf.UIMng.PushPanel(UIPanelType.ShopPanel);
         Gf.UIMng.PopPanel();
         Assert.StartsWith("07:", Txt(main, "Top/GiftBtn/timer"));
