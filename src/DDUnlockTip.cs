@@ -12,7 +12,6 @@ public class DDUnlockTip : MonoBehaviour
         gameObject.SetActive(true);
         GetComponent<CanvasGroup>().DOFade(1, 0.5f).OnComplete(
             () => {
-                gameObject.SetActive(true);
                 PlayerPrefs.SetInt("FirstUnlockTip", 1);
             });
     }

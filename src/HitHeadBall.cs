@@ -154,11 +154,11 @@ public class HitHeadBall : MonoBehaviour
 
             if (isMoveUp == true)
             {
-                // A zero trail time keeps the trail from streaking across the screen during the
-                // jump; TrailTurn restores 0.3 s after the crossing.
                 rigid.MovePosition(ballPosition);
                 if (ballTrail != null)
                 {
+                    // A zero trail time keeps the trail from streaking across the screen during the
+                    // jump; TrailTurn restores 0.3 s after the crossing.
                     ballTrail.time = 0;
                     Vector3 p = ballPosition;
                     StartCoroutine(TrailTurn(ballTrail,0.3f,p));
