@@ -71,7 +71,7 @@ public class Duihuanma : MonoBehaviour
         int _num = 0;
         string _numstr = Input.text; //存取原始兑换码
         var _text = Input.text;
-        if (string.IsNullOrEmpty(_text) || _text.Length == REDEEM_CD) { }
+        if (string.IsNullOrEmpty(_text) || _text.Length == 10) { }
         else
         {
             TipText.text = "输入兑换码错误";

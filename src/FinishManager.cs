@@ -35,7 +35,7 @@ public class FinishManager : MonoBehaviour
     {
         levelText.text = "关 卡  " + LevelData.Instance.currentShowLevel;
         StartCoroutine(ShowStar());
-        if(LevelData.Instance.currentShowLevel >= 450)
+        if(LevelData.Instance.currentShowLevel >= LevelData.LevelCount)
         {
             nextButton.GetComponent<Image>().color = new Color(0.75f, 0.75f, 0.75f);
             nextButton.GetComponent<Button>().enabled = false;
@@ -191,7 +191,7 @@ public class FinishManager : MonoBehaviour
 
     public void NextLevel()
     {
-        if(LevelData.Instance.currentShowLevel < 450)
+        if(LevelData.Instance.currentShowLevel < LevelData.LevelCount)
         {
             LevelData.Instance.currentLevel++;
         }

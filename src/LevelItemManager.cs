@@ -77,14 +77,14 @@ public class LevelItemManager : MonoBehaviour
 
     private void SetSliderValue(int index)
     {
-        float value = (float)(index - index % 2) / ((float)Mathf.CeilToInt(45) - 1f);
+        float value = (float)(index - index % 2) / (Mathf.CeilToInt(LevelData.LevelCount / 10f) - 1f);
         slider.locateValue = value;
 
     }
 
     void InitLevel()
     {
-        int maxStarNum = 450 * 3;
+        int maxStarNum = LevelData.Instance.maxStar;
         int starNum = 0;
         for (int i = 0; i < LevelData.Instance.starArr.Length; i++)
         {
@@ -93,7 +93,7 @@ public class LevelItemManager : MonoBehaviour
         string str2 = starNum.ToString() + " / " + maxStarNum.ToString();
         starNumText.text = str2;
         levelItemParentStarText.text = str2;
-        menuNum = Mathf.CeilToInt(45);
+        menuNum = Mathf.CeilToInt(LevelData.LevelCount / 10f);
 
         levelMenuItems = new LevelMenuItem[menuNum];
 
@@ -103,7 +103,7 @@ public class LevelItemManager : MonoBehaviour
         for (int i = 0; i < menuNum; i++)
         {
             Transform obj = Instantiate(levelMenuPre, levelMenuParent).transform;
-            int count = (i + 1) * 10 <= 450 ? 10 : 450 - i * 10;
+            int count = (i + 1) * 10 <= LevelData.LevelCount ? 10 : LevelData.LevelCount - i * 10;
             obj.name = "LevelMenu_" + (i * 10 + 1).ToString() + "-" + (i * 10 + count).ToString();
             levelMenuItems[i] = obj.GetComponent<LevelMenuItem>();
             levelMenuItems[i].SetIndex(i);
@@ -139,7 +139,7 @@ public class LevelItemManager : MonoBehaviour
         ShowLevelItem(true);
        
         //菜单
-        int count = (index + 1) * 10 <= 450 ? 10 : 450 - index * 10;
+        int count = (index + 1) * 10 <= LevelData.LevelCount ? 10 : LevelData.LevelCount - index * 10;
         int totalNum = count * 3;
         int num = 0;
         int unlockNum = 0;

@@ -65,12 +65,12 @@ public class LevelSelectManager : SceneSingleton<LevelSelectManager>
 
     void InitLevel()
     {
-        pageNum = Mathf.CeilToInt(45f); 
+        pageNum = Mathf.CeilToInt(LevelData.LevelCount / 10f);
         for (int i = 0; i < pageNum; i++)
         {
             var obj = Instantiate(levelContentPre, levelContentParent).transform;
             obj.localPosition = i * Vector3.right * 1300;
-            int count = (i + 1) * 10 <= 450 ? 10 : 450 - i * 10;
+            int count = (i + 1) * 10 <= LevelData.LevelCount ? 10 : LevelData.LevelCount - i * 10;
             obj.name = "Levels_" + (i * 10 + 1).ToString() + "-" + (i * 10 + count).ToString();
             for (int j = 0; j < count; j++)
             {
@@ -109,7 +109,7 @@ public class LevelSelectManager : SceneSingleton<LevelSelectManager>
 
         int start = curPage * 10 + 1;
 
-        int end = (curPage + 1) * 10 <= 450 ? (curPage + 1) * 10 : 450;
+        int end = (curPage + 1) * 10 <= LevelData.LevelCount ? (curPage + 1) * 10 : LevelData.LevelCount;
         levelText.text = "关卡 "+start +" - "+end;
 
         int totalNum = (end - start + 1) * 3;

@@ -470,9 +470,9 @@ public class PlayPanel : BasePanel
         UpdateCoins(GameFCD.coinNum);
         levelTxt.text = "关卡\n" + LevelMng.CurrentLevel;
         inkImg.fillAmount = 1;
-        inkTxt.text = hintCostCoinNum.ToString() + "%";
+        inkTxt.text = "100%";
         hasInkLenght = 100;
-        inkNum = hintCostCoinNum;
+        inkNum = 100;
         gameTimer = 0;
         if (GameFCD.hintNum > 0)
         {
@@ -682,7 +682,7 @@ public class PlayPanel : BasePanel
     {
         yield return new WaitForSeconds(4.0f);
         RectTransform recttrans = challengeBtn.GetComponent<RectTransform>();
-        if (LevelManager.HIGHEST_LEVEL > hintCostCoinNum && GameFCD.mainPanel.isOpenChallenge == 0)
+        if (LevelManager.HIGHEST_LEVEL > 100 && GameFCD.mainPanel.isOpenChallenge == 0)
         {
             GameFCD.mainPanel.isOpenChallenge = 1;
             PlayerPrefs.SetInt("IsOpenChallenge", 1);
