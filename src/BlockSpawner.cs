@@ -71,7 +71,7 @@ public class BlockSpawner : MonoBehaviour
             float height = Mathf.Min(Random.Range(3.5f, 5.5f), GameFacade.Instance.ScreenSize.y - 2f);
             Debug.Log("Y坐标-1-1："+Random.Range(3.5f, 5.5f)+"--"+(GameFacade.Instance.ScreenSize.y - 2f)+"---"+height);
             float posY = height * 0.2f;
-            var block = (Create(squarePrefab, new Vector3(posX, posY, 0)));
+            var block = Create(squarePrefab, new Vector3(posX, posY, 0));
             var size = block.GetComponent<SpriteRenderer>().size;
             size = new Vector2(size.x*widTimes,size.y/ heightTimes);
             block.GetComponent<SpriteRenderer>().size = new Vector2(0.3f * size.x, height * size.y);
@@ -86,7 +86,7 @@ public class BlockSpawner : MonoBehaviour
                 Debug.Log("Y坐标-1-2："+Random.Range(3.5f, 5.5f)+"--"+(GameFacade.Instance.ScreenSize.y - 2f)+"---"+height);
 
                 float posY = height * 0.05f;
-                var block = (Create(squarePrefab, new Vector3(posX, -posY, 0)));
+                var block = Create(squarePrefab, new Vector3(posX, -posY, 0));
                 var size = block.GetComponent<SpriteRenderer>().size;
                 size = new Vector2(size.x*widTimes,size.y/ heightTimes);
                 block.GetComponent<SpriteRenderer>().size = new Vector2(0.3f * size.x, height * size.y);
@@ -102,14 +102,14 @@ public class BlockSpawner : MonoBehaviour
 
                 float height = Mathf.Min(3.5f, GameFacade.Instance.ScreenSize.y - 3f - offset);
                 float posY = height - 0.2f;
-                var block = (Create(squarePrefab, new Vector3(posX, posY + (!dir ? offset : -offset), 0f)));
+                var block = Create(squarePrefab, new Vector3(posX, posY + (!dir ? offset : -offset), 0f));
                 var size = block.GetComponent<SpriteRenderer>().size;
                 size = new Vector2(size.x*widTimes,size.y/ heightTimes);
                 block.GetComponent<SpriteRenderer>().size = new Vector2(0.3f * size.x, height * size.y);
                 block.GetComponent<BoxCollider2D>().size = new Vector2(0.3f * size.x, height * size.y);
                 blocks.Add(block);
                 height = Mathf.Min(3.5f, GameFacade.Instance.ScreenSize.y  - ballCollider.radius*5f);
-                block = (Create(squarePrefab, new Vector3(posX, -posY + (!dir ? offset : -offset), 0)));
+                block = Create(squarePrefab, new Vector3(posX, -posY + (!dir ? offset : -offset), 0));
                 var asize = block.GetComponent<SpriteRenderer>().size;
                 asize = new Vector2(asize.x*widTimes,asize.y/ heightTimes);
                 Debug.Log("高度：："+asize+"---"+size);
@@ -133,14 +133,14 @@ public class BlockSpawner : MonoBehaviour
 
             float height = Mathf.Min(2.5f, GameFacade.Instance.ScreenSize.y - 3f - offset);
             float posY = height + 0.3f;
-            var block = (Create(squarePrefab, new Vector3(posX, posY + (!dir ? offset : -offset), 0f)));
+            var block = Create(squarePrefab, new Vector3(posX, posY + (!dir ? offset : -offset), 0f));
             var size = block.GetComponent<SpriteRenderer>().size;
             size = new Vector2(size.x*widTimes,size.y/ heightTimes*1.5f);
             block.GetComponent<SpriteRenderer>().size = new Vector2(0.3f * size.x, height * size.y);
             block.GetComponent<BoxCollider2D>().size = new Vector2(0.3f * size.x, height * size.y);
             blocks.Add(block);
             height = Mathf.Min(3.5f, GameFacade.Instance.ScreenSize.y  - ballCollider.radius*5f);
-            block = (Create(dangerPrefab, new Vector3(posX, -posY + (!dir ? offset : -offset), 0)));
+            block = Create(dangerPrefab, new Vector3(posX, -posY + (!dir ? offset : -offset), 0));
             var asize = block.GetComponent<SpriteRenderer>().size;
             asize = new Vector2(asize.x*widTimes,asize.y/ heightTimes*2);
             block.GetComponent<SpriteRenderer>().size = new Vector2(0.3f * asize.x, height * asize.y);
@@ -158,7 +158,7 @@ public class BlockSpawner : MonoBehaviour
                 float height = Mathf.Min(3.5f, GameFacade.Instance.ScreenSize.y - 3f - offset);
                 Debug.Log("Y坐标-2-2："+offset+"--"+height);
                 float posY = height + 0.2f;
-                var block = (Create(dangerPrefab, new Vector3(posX, posY + (!dir ? offset : -offset), 0f)));
+                var block = Create(dangerPrefab, new Vector3(posX, posY + (!dir ? offset : -offset), 0f));
                 var size = block.GetComponent<SpriteRenderer>().size;
                 size = new Vector2(size.x*widTimes,size.y/ heightTimes*2);
                 block.GetComponent<SpriteRenderer>().size = new Vector2(0.3f * size.x, height * size.y);
@@ -167,7 +167,7 @@ public class BlockSpawner : MonoBehaviour
 
                 blocks.Add(block);
                 height = Mathf.Min(3.5f, GameFacade.Instance.ScreenSize.y  - ballCollider.radius*5f);
-                block = (Create(squarePrefab, new Vector3(posX, -posY + (!dir ? offset : -offset), 0)));
+                block = Create(squarePrefab, new Vector3(posX, -posY + (!dir ? offset : -offset), 0));
                 var asize = block.GetComponent<SpriteRenderer>().size;
                 asize = new Vector2(asize.x*widTimes,asize.y/ heightTimes*1.5f);
                 block.GetComponent<SpriteRenderer>().size = new Vector2(0.3f * asize.x, height * asize.y);
@@ -178,7 +178,7 @@ public class BlockSpawner : MonoBehaviour
             {
                 if (MyExtension.GetBool(0.5f))
                 {
-                    var block = (Create(dangerPrefab, new Vector3(posX, 1f, 0f)));
+                    var block = Create(dangerPrefab, new Vector3(posX, 1f, 0f));
                     Debug.Log("Y坐标-2-3："+1+"--"+1);
                     var size = block.GetComponent<SpriteRenderer>().size;
                     size = new Vector2(size.x*widTimes,size.y/ heightTimes*2);
@@ -213,7 +213,7 @@ public class BlockSpawner : MonoBehaviour
 
             float height = Mathf.Min(3.5f, GameFacade.Instance.ScreenSize.y - 3f - offset2);
             float posY = height + 0.2f;
-            var block = (Create(dangerPrefab, new Vector3(posX, posY + (!dir ? offset2 : -offset2), 0f)));
+            var block = Create(dangerPrefab, new Vector3(posX, posY + (!dir ? offset2 : -offset2), 0f));
             var size = block.GetComponent<SpriteRenderer>().size;
             size = new Vector2(size.x*widTimes,size.y/ heightTimes*2);
             block.GetComponent<SpriteRenderer>().size = new Vector2(0.3f * size.x, height * size.y);
@@ -222,7 +222,7 @@ public class BlockSpawner : MonoBehaviour
 
             blocks.Add(block);
             height = Mathf.Min(3.5f, GameFacade.Instance.ScreenSize.y - ballCollider.radius*5f);
-            block = (Create(dangerPrefab, new Vector3(posX, -posY + (!dir ? offset2 : -offset2), 0)));
+            block = Create(dangerPrefab, new Vector3(posX, -posY + (!dir ? offset2 : -offset2), 0));
             var asize = block.GetComponent<SpriteRenderer>().size;
             asize = new Vector2(asize.x*widTimes,asize.y/ heightTimes*2);
             block.GetComponent<SpriteRenderer>().size = new Vector2(0.3f * asize.x, height * asize.y);

@@ -323,7 +323,7 @@ public class ChallengeHitHead : MonoBehaviour
         //金币生成方法
         for (int i = 0; i < numAnimCoins; i++)
         {
-            GameObject coinAnimObj = Instantiate(coinPrefab) as GameObject;
+            GameObject coinAnimObj = Instantiate(coinPrefab);
             coinAnimObj.transform.position = pos;
             coinAnimObj.transform.SetParent(coinParent);
             coinAnimObj.SetActive(true);

@@ -156,7 +156,7 @@ public class LevelItemManager : MonoBehaviour
         levelItemParentProgressText.text = unlockNum + " / " + count;
         levelItemParentProgressImage.fillAmount = 0f;
         DOTween.To(() => levelItemParentProgressImage.fillAmount, x => levelItemParentProgressImage.fillAmount = x,
-            (float)unlockNum / (float)count, 0.8f).SetEase(Ease.InOutSine);
+            (float)unlockNum / count, 0.8f).SetEase(Ease.InOutSine);
         //每一个
         for (int i = 0; i < count; i++)
         {

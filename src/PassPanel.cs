@@ -670,7 +670,7 @@ public class PassPanel : BasePanel
         nextBtn.transform.localScale = Vector3.zero;
         nextBtn.gameObject.SetActive(true);
 
-        nextBtn.transform.DOScale((1), 0.5f);
+        nextBtn.transform.DOScale(1, 0.5f);
 
     }
 

@@ -8,7 +8,7 @@ public class SoundManger : MonoBehaviour
         get
         {
             if (instance == null)
-                instance = (Instantiate(Resources.Load<GameObject>("SoundManger")) as GameObject).GetComponent<SoundManger>();
+                instance = Instantiate(Resources.Load<GameObject>("SoundManger")).GetComponent<SoundManger>();
 
             return instance;
         }

@@ -88,7 +88,7 @@ public class Spawner : MonoBehaviour
 
         ChallengeItem part = spawners[currentIndex];
 
-        ChallengeItem newPart = (ChallengeItem)Instantiate(part, original);
+        ChallengeItem newPart = Instantiate(part, original);
         
         newPart.InitPosition(direction, new Vector3(x, posY, 0), new Vector3(targetX, posY, 0));
 
@@ -102,7 +102,7 @@ public class Spawner : MonoBehaviour
 
         ChallengeItem part = spawners[0];
 
-        ChallengeItem newPart = (ChallengeItem)Instantiate(part, original);
+        ChallengeItem newPart = Instantiate(part, original);
 
         // direction still holds its default value here, because Spawn hasn't set it yet.
         newPart.InitPosition(direction, new Vector3(7.75f, -1.63f, 0), new Vector3(2.19f, -1.63f, 0));
