@@ -111,8 +111,7 @@ public class ChallengeMan : MonoBehaviour
     void PlayHurtBoomAnim()
     {
         hurtBoom.SetActive(true);
-        var moveObj = hurtBoom.transform.position + hurtEndPos;
-        hurtBoom.transform.DOMove(moveObj, 2f);
+        hurtBoom.transform.DOMove(hurtBoom.transform.position + hurtEndPos, 2f);
         hurtBoom.transform.DOScale(Vector3.one, 2);
         hurtBoom.GetComponent<SpriteRenderer>().DOFade(0, 2).SetEase(Ease.OutCubic);//淡出效果
     }

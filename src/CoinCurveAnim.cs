@@ -36,8 +36,7 @@ public class CoinCurveAnim : MonoBehaviour
         float distance = (p2 - p0).magnitude;
 
         //根据给定方向角 ，求出二次贝塞尔曲线上的控制点。
-        Vector3 p1 = Quaternion.Euler(0, 0, angle) * (p2 - p0).normalized * (distance * 0.5f / Mathf.Cos(Mathf.Deg2Rad * angle)) + p0;
-        this.p1 = p1;
+        p1 = Quaternion.Euler(0, 0, angle) * (p2 - p0).normalized * (distance * 0.5f / Mathf.Cos(Mathf.Deg2Rad * angle)) + p0;
 
         StartCoroutine(GetCurrentPos());
     }

@@ -160,8 +160,7 @@ public class HitHeadBall : MonoBehaviour
                     // A zero trail time keeps the trail from streaking across the screen during the
                     // jump; TrailTurn restores 0.3 s after the crossing.
                     ballTrail.time = 0;
-                    Vector3 p = ballPosition;
-                    StartCoroutine(TrailTurn(ballTrail,0.3f,p));
+                    StartCoroutine(TrailTurn(ballTrail,0.3f,ballPosition));
                 }
             }
         }

@@ -161,8 +161,7 @@ public class LevelItemManager : MonoBehaviour
         for (int i = 0; i < count; i++)
         {
             int level = index * 10 + i;
-            Transform levelObj = null;
-                levelObj = Instantiate(levelItemPre, levelItemParent).transform;
+            Transform levelObj = Instantiate(levelItemPre, levelItemParent).transform;
             CanvasGroup group = levelObj.GetComponent<CanvasGroup>();
             group.alpha = 0f;
             DOTween.To(() => group.alpha, x => group.alpha = x,

@@ -75,12 +75,11 @@ public class LevelSelectManager : SceneSingleton<LevelSelectManager>
             for (int j = 0; j < count; j++)
             {
                 int level = i * 10 + j;
-                Transform levelObj = null;
                 if (j == 9)
                 {
                     Instantiate(empty, obj);
                 }
-                levelObj = Instantiate(levelItemPre, obj).transform;
+                Transform levelObj = Instantiate(levelItemPre, obj).transform;
                 levelObj.name = "Level_" + level.ToString();
                 levelObj.GetComponent<LevelItem>().SetData(level, LevelData.Instance.unlockArr[level] == 1,LevelData.Instance.starArr[level]);
             }

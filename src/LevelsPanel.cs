@@ -178,8 +178,7 @@ public class LevelsPanel : BasePanel
             num = 2;
         }
 
-        Vector2 sizeV = new Vector2(1080, 747 * num + (num - 1) * 50 + 350 + 530);
-        content.sizeDelta = sizeV;
+        content.sizeDelta = new Vector2(1080, 747 * num + (num - 1) * 50 + 350 + 530);
     }
 
     private void levelBtnClick(int levelId)

@@ -72,13 +72,11 @@ public class ShopItemBase : MonoBehaviour {
     {
         if (isSelect)
         {
-            Sprite sp = Resources.Load<Sprite>("ShopBG/BG_1");
-            bgImage.sprite = sp;
+            bgImage.sprite = Resources.Load<Sprite>("ShopBG/BG_1");
         }
         else
         {
-            Sprite sp = Resources.Load<Sprite>("ShopBG/BG_0");
-            bgImage.sprite = sp;
+            bgImage.sprite = Resources.Load<Sprite>("ShopBG/BG_0");
         }
         bgImage.SetNativeSize();
     }

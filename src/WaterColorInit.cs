@@ -8,7 +8,6 @@ public class WaterColorInit : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        Material _material = Resources.Load<Material>("Water/RenderColor_" + (LevelData.Instance.waterColorIndex + 1));
-        gameObject.GetComponent<MeshRenderer>().material = _material;
+        gameObject.GetComponent<MeshRenderer>().material = Resources.Load<Material>("Water/RenderColor_" + (LevelData.Instance.waterColorIndex + 1));
     }
 }
