@@ -117,9 +117,9 @@ public class AdsManager : MonoBehaviour
         // None included; UpdateCoins receives the new total.
         isCommented = 1;
         PlayerPrefs.SetInt("Comment", isCommented);
-        var m = GameFacade.Instance.coinNum + 500;
-        GameFacade.Instance.UpdateCoins(m);
-        GameFacade.Instance.passPanel.UpdateCoins(m);
+        var newCoinNum = GameFacade.Instance.coinNum + 500;
+        GameFacade.Instance.UpdateCoins(newCoinNum);
+        GameFacade.Instance.passPanel.UpdateCoins(newCoinNum);
     }
 
     /// <summary>

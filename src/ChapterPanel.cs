@@ -145,12 +145,12 @@ public class ChapterPanel : BasePanel
         }
         Transform lastItem = (Instantiate(Resources.Load("UI/Item/ChapterLast")) as GameObject).transform;
         lastItem.SetParent(chapterParent, false);
-        Vector2 numberTemp = new Vector2(0, chapterNum*1120+(chapterNum +1)*211.5f+215f+964.5f);
-        if (numberTemp.y<1920)
+        Vector2 contentSize = new Vector2(0, chapterNum*1120+(chapterNum +1)*211.5f+215f+964.5f);
+        if (contentSize.y<1920)
         {
-            numberTemp.y = 1920;
+            contentSize.y = 1920;
         }
-        content.sizeDelta = numberTemp;
+        content.sizeDelta = contentSize;
     }
 
     void ChapterBtnClick(int chapterid, int starlevel, int endlevel)
@@ -201,7 +201,7 @@ public class ChapterPanel : BasePanel
         }
 
         //解锁章节  多少关解锁一章
-        int h = LevelManager.HIGHEST_LEVEL; //到达最大关卡
+        int highestLevel = LevelManager.HIGHEST_LEVEL; //到达最大关卡
         if (chapterNum != LevelMng.chapterStarDatas.Count)//如果不相等，出错
         {
             return;
@@ -219,7 +219,7 @@ public class ChapterPanel : BasePanel
             Debug.Log("6-----" + chapterStarNum);
             chapterItemArray[i].UpdateChapterItem(chapterStarNum);
 
-            if (h >= (i + 1) * 10 -9)
+            if (highestLevel >= (i + 1) * 10 -9)
             {
                 chapterItemArray[i].UnLockChapter();
             }

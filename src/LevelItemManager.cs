@@ -90,9 +90,9 @@ public class LevelItemManager : MonoBehaviour
         {
             starNum += LevelData.Instance.starArr[i];
         }
-        string str2 = starNum.ToString() + " / " + maxStarNum.ToString();
-        starNumText.text = str2;
-        levelItemParentStarText.text = str2;
+        string starNumStr = starNum.ToString() + " / " + maxStarNum.ToString();
+        starNumText.text = starNumStr;
+        levelItemParentStarText.text = starNumStr;
         menuNum = Mathf.CeilToInt(LevelData.LevelCount / 10f);
 
         levelMenuItems = new LevelMenuItem[menuNum];

@@ -176,13 +176,13 @@ public class LevelUIManager : SceneSingleton<LevelUIManager>
 
         float inkMax = LevelData.Instance.GetInk();
 
-        float inkMoney = Mathf.Max(0, inkMax - DrawController.Instance.InkUsed);
+        float inkLeft = Mathf.Max(0, inkMax - DrawController.Instance.InkUsed);
 
         ink.maxValue = inkMax;
 
-        ink.value = inkMoney;
+        ink.value = inkLeft;
 
-        inkText.text = Mathf.RoundToInt(inkMoney / inkMax * 100) + "%";
+        inkText.text = Mathf.RoundToInt(inkLeft / inkMax * 100) + "%";
 
         int star = GetStarReceived();
         LevelData.Instance.currentStarNum = star;
@@ -196,13 +196,13 @@ public class LevelUIManager : SceneSingleton<LevelUIManager>
     {
         float inkMax = LevelData.Instance.GetInk();
 
-        float inkMoney = Mathf.Max(0, inkMax - DrawController.Instance.InkUsed);
+        float inkLeft = Mathf.Max(0, inkMax - DrawController.Instance.InkUsed);
 
-        if (inkMoney / inkMax > 0.66f)
+        if (inkLeft / inkMax > 0.66f)
         {
             return 3;
         }
-        if (inkMoney / inkMax > 0.33f)
+        if (inkLeft / inkMax > 0.33f)
         {
             return 2;
         }

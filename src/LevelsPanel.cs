@@ -275,14 +275,14 @@ public class LevelsPanel : BasePanel
 
         if (!isChapterLoad)//如果从章节界面进入,直接读当前关卡所在章节
         {
-            int temp = LevelMng.CurrentLevel;
-            if (temp % 10 > 0)
+            int currentLevel = LevelMng.CurrentLevel;
+            if (currentLevel % 10 > 0)
             {
-                chapterId = temp / 10 + 1;
+                chapterId = currentLevel / 10 + 1;
             }
             else
             {
-                chapterId = temp / 10;
+                chapterId = currentLevel / 10;
             }
         }
 

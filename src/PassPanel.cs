@@ -799,17 +799,17 @@ public class PassPanel : BasePanel
 
 
 
-    void RewardActive(bool a, bool b, bool c)
+    void RewardActive(bool showCoin, bool showBox, bool showCircle)
 
     {
 
 
 
-        videoCoin.gameObject.SetActive(a);
+        videoCoin.gameObject.SetActive(showCoin);
 
-        videoRewardBox.gameObject.SetActive(b);
+        videoRewardBox.gameObject.SetActive(showBox);
 
-        videoRewardCircle.gameObject.SetActive(c);
+        videoRewardCircle.gameObject.SetActive(showCircle);
 
     }
 
