@@ -77,7 +77,7 @@ public class LevelItemManager : MonoBehaviour
 
     private void SetSliderValue(int index)
     {
-        float value = (float)(index - index % 2) / (Mathf.CeilToInt(LevelData.LevelCount / 10f) - 1f);
+        float value = (float)(index - index % 2) / (menuNum - 1f);
         slider.locateValue = value;
 
     }
